@@ -1,0 +1,8 @@
+public class DummyEvent : ScriptableEvent {
+    /// <summary>
+    /// Has no side effect and always returns true.
+    /// </summary>
+    protected override bool InstantExecution(object parameter) {
+        return true;
+    }
+}

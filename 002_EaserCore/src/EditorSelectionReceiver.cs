@@ -1,0 +1,11 @@
+using UnityEngine;
+
+#if !UNITY_4_2
+using ArabicSupport;
+#endif
+
+
+[ExecuteInEditMode]
+public abstract class EditorSelectionReceiver : MonoBehaviour
+{
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+#if UNITY_5_3
+using UnityEngine.SceneManagement;
+#endif
+
+public class LevelsDebugger : ExtendedBehaviour 
+{
+    public void FinishLevel()
+    {
+    }
+}

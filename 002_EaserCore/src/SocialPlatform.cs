@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public enum SocialPlatform
+{
+	/// <summary>
+	/// No explicit numbers, so the order decides the stored values.
+	/// </summary>
+	Bbm, Facebook, Twitter
+}
