@@ -304,6 +304,7 @@ public static class InvitationModel {
 	}
 
 	public static void AddKeys (int count) {
+		KeysAvaliable.Value += count;
 	}
 
 	public static void SendFeedback(string feedback, Action success, Action<string> error) {

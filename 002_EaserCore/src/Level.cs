@@ -244,7 +244,7 @@ public class Level {
 	}
 
 	public bool IsCompleted () {
-		return true;
+		return completedStateSaver.GetValue(formattedName);
 	}
 
 	public static void LoadLastPlayedLevel () {

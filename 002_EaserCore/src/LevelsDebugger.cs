@@ -7,5 +7,6 @@ public class LevelsDebugger : ExtendedBehaviour
 {
     public void FinishLevel()
     {
+        Level.Finished();
     }
 }

@@ -9,6 +9,7 @@ public class SendFeedbackWindowController : WindowController<SendFeedbackWindowC
 	protected override void initController()
 	{
 		FeedbackInputField.onValueChange.AddListener(updateSendFeedbackButton);
+		SendFeedbackButton.onClick.AddListener(() => InvitationModel.SendFeedback(FeedbackInputField.text, Hide, ModalWindowController.Show));
 		// This sets the button state before any edit happens.
 		updateSendFeedbackButton(FeedbackInputField.text);
 	}
