@@ -4,7 +4,7 @@ public class ReturnToMainWorldWindow : WindowController<ReturnToMainWorldWindow>
 {
 	public void ReturnToMainChapter()
 	{
-		// "Yes" calls Level.Finished. "No" only closes the dialog.
-		ModalWindowController.Show(Loc.Trans("return_back"), new ButtonData(Loc.Trans("yes"), Level.Finished), new ButtonData(Loc.Trans("no")));
+		// "Yes" quits to the main level. "No" only closes the dialog.
+		ModalWindowController.Show(Loc.Trans("return_back"), new ButtonData(Loc.Trans("yes"), Level.QuitToMainLevel), new ButtonData(Loc.Trans("no")));
 	}
 }
