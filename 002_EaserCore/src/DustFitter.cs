@@ -1,5 +1,5 @@
 using UnityEngine;
-using Utils = EndlessEngine.Utils;
+using Utils = global::Utils;
 
 public class DustFitter : UILerper<ParticleSystem>
 {

@@ -4,6 +4,7 @@ using System.Diagnostics;
 using UnityEngine;
 using System.Linq;
 using Action = System.Action;
+using Debug = UnityEngine.Debug;
 
 /// <summary>
 /// Node of the walk-event tree. It owns the nav points and nested pieces beneath it and drives

@@ -1,7 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Application = EndlessEngine.Application;
+using Application = UnityEngine.Application;
 
 #if UNITY_5_3
 using UnityEngine.SceneManagement;

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class SoundController : MonoBehaviour
+{
+	public enum SoundCategory
+	{
+		Sound,
+		Music
+	}
+}

@@ -1,0 +1,5 @@
+namespace Translation {
+    public enum ELangFormat {
+        Csv
+    }
+}

@@ -1,0 +1,9 @@
+namespace Translation {
+    public enum EPlatform {
+        ANDROID,
+        IOS,
+        WP8,
+        BB10,
+        DESKTOP
+    }
+}
