@@ -135,9 +135,9 @@ public static class Program
 		if (EngineHost.ClickButton(name)) return;
 		var go = GameObject.Find(name);
 		var toggle = go ? go.GetComponent<Toggle>() : null;
-		if (toggle && toggle.interactable) { toggle.isOn = !toggle.isOn; return; }
+		if (toggle && toggle.isActiveAndEnabled && toggle.IsInteractable()) { toggle.isOn = !toggle.isOn; return; }
 		var button = UnityEngine.Object.FindObjectsOfType<Button>()
-			.FirstOrDefault(b => b.interactable && b.GetComponentsInChildren<Text>().Any(t => t.text == name));
+			.FirstOrDefault(b => b.isActiveAndEnabled && b.IsInteractable() && b.GetComponentsInChildren<Text>().Any(t => t.text == name));
 		if (!button) throw new ArgumentException("no clickable " + name);
 		button.onClick.Invoke();
 	}
@@ -170,7 +170,7 @@ public static class Program
 		Console.WriteLine("window: " + (win ? win.name : "none"));
 		if (win)
 			foreach (var t in win.GetComponentsInChildren<Text>())
-				if (!string.IsNullOrEmpty(t.text)) Console.WriteLine("label: " + t.name + ": " + t.text.Replace("\n", "\\n"));
+				if (!string.IsNullOrEmpty(t.text)) Console.WriteLine("label: " + t.text.Replace("\n", "\\n"));
 		if (GameController.HasInstance())
 			foreach (var walker in GameController.Instance.Walkers)
 				Console.WriteLine("walker: " + walker.name + " at " + (walker.currPoint ? walker.currPoint.name : "none"));

@@ -55,7 +55,8 @@ public static partial class Scenes
 	static void MainWorld()
 	{
 		var ui = Core(true);
-		CameraAndBackground(new Vector3(2, 0, 0.5f), 5, "poi 0 max fov", "poi 1", "poi 2");
+		var cam = CameraAndBackground(new Vector3(2, 0, 0.5f), 5, "poi 0 max fov", "poi 1", "poi 2");
+		Set(cam.gameObject.Add<CameraAnimator>(), "points", new Transform[0]);
 		MainWindows(ui);
 		var msc = Go("Main Scene Controller").Add<MainSceneController>();
 		var hall = new NavPoint[5];
@@ -167,7 +168,7 @@ public static partial class Scenes
 		credits.ScrollAnimator.target = credits.ScrollRect;
 		credits.ScrollAnimator.fieldName = "verticalNormalizedPosition";
 		credits.CreditsText = Label(scroll.transform, "credits", "A game by a small studio.");
-		credits.highlighColor = Color.yellow;
+		credits.highlighColor = new Color(1, 0.8f, 0, 1);
 		Btn(credits.transform, "Credits Close", "Back", W(credits).Hide);
 
 		full.BuyButton = Btn(full.transform, "Buy", "buy");
@@ -177,7 +178,7 @@ public static partial class Scenes
 		Btn(full.transform, "Full Version Close", "Back", W(full).Hide);
 
 		rate.WeHopeLabel = Label(rate.transform, "we hope", "");
-		rate.color = Color.yellow;
+		rate.color = new Color(1, 0.8f, 0, 1);
 		Btn(rate.transform, "Rate", "Rate", rate.Rate);
 		Btn(rate.transform, "Later", "Later", W(rate).Hide);
 
@@ -266,7 +267,8 @@ public static partial class Scenes
 		var arm = Go("Arm", rotor.transform);
 		arm.transform.localRotation = Quaternion.Euler(90, 0, 0);
 		Block(arm.transform, "3", 0, 0, 1);
-		Movable(rotor.Add<Rotatable>(), rotor.Add<MovableInputHandler>(), -100, 100);
+		rotor.Add<Rotatable>();
+		rotor.Add<MovableInputHandler>();
 		if (turns == 1) ButtonBlock(null, "goal", 3, 0, 0, new ScriptableEvent[] { finish });
 		else ButtonBlock(null, "goal", 1, 0, -2, new ScriptableEvent[] { finish });
 		Robot(start);
@@ -282,10 +284,35 @@ public static partial class Scenes
 		var start = Block(null, "1", 0, 0, 0);
 		var slider = Go("Slider", null, 1, 0, -1);
 		Block(slider.transform, "2", 0, 0, 0);
-		Movable(slider.Add<Draggable>(), slider.Add<DraggableInputHandler>(), 0, 1);
+		var drag = slider.Add<Draggable>();
+		drag.max = 1;
+		slider.Add<DraggableInputHandler>();
 		ButtonBlock(null, "goal", 2, 0, 0, new ScriptableEvent[] { finish });
 		Robot(start);
 		if (cassette) Cassette();
+	}
+
+	/// <summary>
+	/// The cassette on its own ground ("c1".."c6", x 0..2, z 3..4), with a nav point on its top
+	/// ("np cassette"), a drag handler and the tutorial that shows the recorded moves.
+	/// </summary>
+	static void Cassette()
+	{
+		NavPoint first = null;
+		for (int i = 0; i < 6; i++)
+		{
+			var np = Block(null, "c" + (i + 1), i % 3, 0, 3 + i / 3);
+			first = first ?? np;
+		}
+		var go = Go("Cassette");
+		go.transform.position = first.transform.position;
+		var cassette = go.Add<Cassette>();
+		cassette.model = Go("model", go.transform).transform;
+		Block(go.transform, "cassette", 0, 0.5f, 0);
+		go.Add<FriendInputHandler>();
+		var tutorial = go.Add<CassetteTutorialController>();
+		tutorial.dragAttractorHolder = Go("Drag Attractor").transform;
+		tutorial.dragAttractor = Ev<DummyEvent>(tutorial.dragAttractorHolder, "drag attractor");
 	}
 
 	static void StraightLevel()

@@ -30,22 +30,22 @@ public static class Easer
 
     public static float Ease(EaserEase ease, float from, float to, float t)
     {
-        return from + (to - from) * Evaluate(ease, t);
+        return from + (to - from) * evaluate(ease, t);
     }
 
     public static Vector3 Ease(EaserEase ease, Vector3 from, Vector3 to, float t)
     {
-        return from + (to - from) * Evaluate(ease, t);
+        return from + (to - from) * evaluate(ease, t);
     }
 
     public static Color Ease(EaserEase ease, Color from, Color to, float t)
     {
-        return from + (to - from) * Evaluate(ease, t);
+        return from + (to - from) * evaluate(ease, t);
     }
 
     public static Quaternion Ease(EaserEase ease, Quaternion from, Quaternion to, float t)
     {
-        return Quaternion.Slerp(from, to, Evaluate(ease, t));
+        return Quaternion.Slerp(from, to, evaluate(ease, t));
     }
 
     /// <summary>
@@ -57,14 +57,14 @@ public static class Easer
         for (float t = 0; t < 1;)
         {
             t = Mathf.Min(1, t + Time.deltaTime * speed);
-            yield return t < 1 ? Evaluate(ease, t) : 1;
+            yield return t < 1 ? evaluate(ease, t) : 1;
         }
     }
 
     /// <summary>
     /// The eased fraction for the linear fraction t in [0, 1].
     /// </summary>
-    public static float Evaluate(EaserEase ease, float t)
+    static float evaluate(EaserEase ease, float t)
     {
         float[] table;
         if (!tables.TryGetValue(ease, out table)) return calculate(ease, t);

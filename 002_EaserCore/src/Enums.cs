@@ -38,7 +38,15 @@ public enum MovementState {
     LookLeft        = 15,
     LookRight       = 16,
     Shrug           = 17,
-    StairsDown1 = 18, GoToLadderFR = 19, GoToLadderFL = 20, OffLadderR = 21, OffLadderL = 22, WalkOnLadder = 23, IdleLadder = 24, ShrugLeft = 25, ShrugRight = 26
+    StairsDown1     = 18,
+    GoToLadderFR    = 19,
+    GoToLadderFL    = 20,
+    OffLadderR      = 21,
+    OffLadderL      = 22,
+    WalkOnLadder    = 23,
+    IdleLadder      = 24,
+    ShrugLeft       = 25,
+    ShrugRight      = 26
 }
 
 public enum ShakeType {

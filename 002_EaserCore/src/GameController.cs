@@ -19,14 +19,18 @@ public class GameController : Singleton<GameController>
     public float walkerUnitSpeedForDebug = 10;
 
     public ConnectionsGenerator ConnectionsGenerator { get; private set; } = new ConnectionsGenerator();
-    public Walker[] Walkers { get; private set; } = new Walker[0];
+    Walker[] walkers;
+    /// <summary>The scene's walkers (found on first use, e.g. by a WalkerCommand's init, and again at init).</summary>
+    public Walker[] Walkers { get { return walkers ?? (walkers = FindObjectsOfType<Walker>()); } }
 
     /// <summary>
-    /// Stamp of the world's shape: it changes when a change begins or ends and on every frame while
-    /// one is going on, so cached links and visibility (NavBoundary) go stale.
+    /// Stamp of the world's shape: it changes when a change begins or ends, on every frame while one
+    /// is going on, and on every frame in which a nav point or the camera has moved otherwise (events
+    /// animating the world, camera moves), so cached links and visibility (NavBoundary) go stale.
     /// </summary>
     public int WorldState { get; private set; }
     int changes;
+    readonly List<Vector3> pose = new List<Vector3>();
 
     Action onInitFinished;
     bool initFinished;
@@ -67,12 +71,31 @@ public class GameController : Singleton<GameController>
 
     void Update()
     {
-        if (changes > 0) WorldState++;
+        if (worldMoved() || changes > 0) WorldState++;
         // Step 0 runs in the first Update, after the Start of every object of the scene.
         if (initStep == 0) initWorld();
         else if (initStep == 1) initWindowsAndLevel();
         else return;
         initStep++;
+    }
+
+    bool worldMoved()
+    {
+        var moved = false;
+        var i = 0;
+        Action<Vector3> check = v =>
+        {
+            if (i == pose.Count) pose.Add(v);
+            else if (pose[i] == v) { i++; return; }
+            else pose[i] = v;
+            moved = true;
+            i++;
+        };
+        if (ConnectionsGenerator.allNavPoints != null)
+            ConnectionsGenerator.allNavPoints.Where(np => np).ForEachX(np => { check(np.Position); check(np.Normal); });
+        var cam = Camera.main;
+        if (cam) { check(cam.transform.position); check(cam.transform.forward); }
+        return moved;
     }
 
     void initWorld()
@@ -81,8 +104,8 @@ public class GameController : Singleton<GameController>
         // Nested pieces too: each builds the list of its own nav points and pieces.
         FindObjectsOfType<WorldPiece>().ForEachX(wp => wp.InitWorldPiece());
         ConnectionsGenerator.BuildStaticConnectionsInStaticPoints();
-        Walkers = FindObjectsOfType<Walker>();
-        Walkers.ForEachX(w => w.InitWalker());
+        walkers = FindObjectsOfType<Walker>();
+        walkers.ForEachX(w => w.InitWalker());
         sceneComponents<Window>().ForEachX(w => w.SetActiveRecursiveUp());
     }
 

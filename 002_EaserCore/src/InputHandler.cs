@@ -5,7 +5,8 @@ using UnityEngine;
 
 /// <summary>
 /// Hands the pan gesture's events on to the overrides while GameController.inputEnabled: a pan
-/// that starts with input off is ignored, and a pan that has started always completes.
+/// that starts with input off is ignored, and a pan that has started always completes (so a
+/// change it began ends).
 /// </summary>
 [RequireComponent(typeof(SimplePanGesture))]
 public class InputHandler : MonoBehaviour
@@ -35,7 +36,7 @@ public class InputHandler : MonoBehaviour
         };
         panGesture.Panned += (sender, args) =>
         {
-            if (panning) pannedInternal(panGesture);
+            if (panning && GameController.inputEnabled) pannedInternal(panGesture);
         };
         panGesture.PanCompleted += (sender, args) =>
         {

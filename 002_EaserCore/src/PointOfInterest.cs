@@ -54,7 +54,6 @@ public class PointOfInterest: EditorSelectionReceiver
     }
     this.frustumcam = GetFrustumCam();
     animationData = GetComponent<CameraAnimationData>();
-    checkResolutionChange();
 
     var currentSize = cam.orthographicSize;
     // Zero means no size was stored for this aspect, so the camera's current orthographic size is
@@ -77,6 +76,7 @@ public class PointOfInterest: EditorSelectionReceiver
     {
       posSquare = transform.position;
     }
+    checkResolutionChange();
   }
 
   public Camera GetFrustumCam()

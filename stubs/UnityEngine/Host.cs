@@ -33,13 +33,13 @@ namespace UnityEngine
         public static bool ClickButton(string name)
         {
             foreach (var b in Engine.AllSceneObjects().Where(g => g.name == name && g.activeInHierarchy).SelectMany(g => g.comps.OfType<UI.Button>()))
-                if (b.isActiveAndEnabled && b.IsInteractable()) { b.OnPointerClick(new EventSystems.PointerEventData(EventSystems.EventSystem.current)); return true; }
+                if (b.isActiveAndEnabled && b.IsInteractable()) { b.onClick.Invoke(); return true; }
             return false;
         }
         public static void Reset()
         {
             Engine.Reset(); SceneLoader.Reset(); Physics.Reset(); Resources.Reset(); Input.Reset(); Time.Reset(); PlayerPrefs.Drop();
-            WWW.hostMap.Clear(); QuitRequested = false; Screen.width = 1280; Screen.height = 720; Time.timeScale = 1f;
+            QuitRequested = false; Screen.width = 1280; Screen.height = 720; Time.timeScale = 1f;
         }
     }
 
@@ -48,24 +48,17 @@ namespace UnityEngine
         public static float time { get; private set; }
         public static float deltaTime { get; private set; } = EngineHost.FrameTime;
         public static float unscaledTime { get; private set; }
-        public static float unscaledDeltaTime { get; private set; } = EngineHost.FrameTime;
         public static float realtimeSinceStartup { get; private set; }
-        public static float timeSinceLevelLoad => time - levelStart;
-        public static float smoothDeltaTime => deltaTime;
-        public static float fixedTime => time;
-        public static float fixedDeltaTime { get; set; } = EngineHost.FrameTime;
-        public static float maximumDeltaTime { get; set; } = 0.3333333f;
         public static int frameCount { get; private set; }
         static float scale = 1f;
-        internal static float levelStart;
         public static float timeScale { get => scale; set { scale = value; deltaTime = EngineHost.FrameTime * value; } }
         internal static void Advance()
         {
             frameCount++;
             deltaTime = EngineHost.FrameTime * scale; time += deltaTime;
-            unscaledDeltaTime = EngineHost.FrameTime; unscaledTime += EngineHost.FrameTime; realtimeSinceStartup += EngineHost.FrameTime;
+            unscaledTime += EngineHost.FrameTime; realtimeSinceStartup += EngineHost.FrameTime;
         }
-        internal static void Reset() { time = unscaledTime = realtimeSinceStartup = levelStart = 0; frameCount = 0; }
+        internal static void Reset() { time = unscaledTime = realtimeSinceStartup = 0; frameCount = 0; }
     }
 
     public enum RuntimePlatform
@@ -81,32 +74,19 @@ namespace UnityEngine
         Portuguese, Romanian, Russian, SerboCroatian, Slovak, Slovenian, Spanish, Swedish, Thai, Turkish, Ukrainian, Vietnamese,
         ChineseSimplified, ChineseTraditional, Unknown
     }
-    public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
     public enum LogType { Error, Assert, Warning, Log, Exception }
 
     public static class Application
     {
-        public delegate void LogCallback(string condition, string stackTrace, LogType type);
-        public static event LogCallback logMessageReceived;
-        internal static void RaiseLog(string m, string st, LogType t) => logMessageReceived?.Invoke(m, st, t);
         public static bool isPlaying => true;
         public static bool isEditor => false;
-        public static bool isMobilePlatform => false;
         public static RuntimePlatform platform => OperatingSystem.IsWindows() ? RuntimePlatform.WindowsPlayer : OperatingSystem.IsMacOS() ? RuntimePlatform.OSXPlayer : RuntimePlatform.LinuxPlayer;
         public static SystemLanguage systemLanguage => EngineHost.SystemLanguage;
         public static string persistentDataPath { get { Directory.CreateDirectory(EngineHost.PersistentDataPath); return EngineHost.PersistentDataPath; } }
-        public static string temporaryCachePath => Path.GetTempPath();
         public static string dataPath => AppContext.BaseDirectory.TrimEnd('/', '\\');
-        public static string streamingAssetsPath => Path.Combine(dataPath, "StreamingAssets");
         public static string version => "1.0";
-        public static string unityVersion => "5.6.0f1";
-        public static string productName => "Game";
-        public static string companyName => "Company";
-        public static string bundleIdentifier => "com.company.game";
-        public static string identifier => bundleIdentifier;
         public static int targetFrameRate { get; set; } = -1;
         public static bool runInBackground { get; set; }
-        public static NetworkReachability internetReachability => NetworkReachability.ReachableViaLocalAreaNetwork;
         public static void OpenURL(string url) => Console.WriteLine("OpenURL: " + url);
         public static void Quit()
         {
@@ -116,14 +96,10 @@ namespace UnityEngine
         }
         public static int loadedLevel => SceneLoader.current;
         public static string loadedLevelName => SceneLoader.currentName;
-        public static int levelCount => SceneLoader.scenes.Count;
-        public static bool isLoadingLevel => SceneLoader.pending.HasValue;
         public static void LoadLevel(int index) => SceneLoader.Request(index, false);
         public static void LoadLevel(string name) => SceneLoader.Request(SceneLoader.IndexOf(name), false, name);
         public static void LoadLevelAdditive(int index) => SceneLoader.Request(index, true);
         public static void LoadLevelAdditive(string name) => SceneLoader.Request(SceneLoader.IndexOf(name), true, name);
-        public static AsyncOperation LoadLevelAsync(string name) { LoadLevel(name); return new AsyncOperation(); }
-        public static AsyncOperation LoadLevelAsync(int index) { LoadLevel(index); return new AsyncOperation(); }
     }
 
     // Scenes are builders the host registers in build order; a load happens at the end of the frame.
@@ -145,7 +121,7 @@ namespace UnityEngine
             if (!additive)
             {
                 foreach (var r in Engine.roots.ToList()) if (!r.dontDestroy && !r.asset) Engine.DestroyNow(r);
-                current = index; currentName = scenes[index].name; Time.levelStart = Time.time;
+                current = index; currentName = scenes[index].name;
             }
             var before = new HashSet<GameObject>(Engine.roots);
             Engine.building++;
@@ -159,24 +135,13 @@ namespace UnityEngine
     }
 
     public enum ScreenOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, AutoRotation, Landscape = 3 }
-    public enum DeviceOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, FaceUp, FaceDown }
-    public static class SleepTimeout { public const int NeverSleep = -1, SystemSetting = -2; }
-    public struct Resolution { public int width, height, refreshRate; }
     public static class Screen
     {
         public static int width { get; internal set; } = 1280;
         public static int height { get; internal set; } = 720;
         public static float dpi => 96f;
         public static ScreenOrientation orientation { get; set; } = ScreenOrientation.LandscapeLeft;
-        public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
-        public static bool fullScreen { get; set; }
-        public static bool autorotateToPortrait { get; set; }
-        public static bool autorotateToPortraitUpsideDown { get; set; }
-        public static bool autorotateToLandscapeLeft { get; set; } = true;
-        public static bool autorotateToLandscapeRight { get; set; } = true;
-        public static Resolution currentResolution => new Resolution { width = width, height = height, refreshRate = 60 };
-        public static Resolution[] resolutions => new[] { currentResolution };
-        public static void SetResolution(int w, int h, bool full) { width = w; height = h; fullScreen = full; }
+        public static int sleepTimeout { get; set; } = -2;
     }
 
     public enum DeviceType { Unknown, Handheld, Console, Desktop }
@@ -184,13 +149,6 @@ namespace UnityEngine
     {
         public static DeviceType deviceType => DeviceType.Desktop;
         public static string deviceModel => "Desktop PC";
-        public static string deviceName => Environment.MachineName;
-        public static string operatingSystem => Environment.OSVersion.ToString();
-        public static int systemMemorySize => 8192;
-        public static int graphicsMemorySize => 1024;
-        public static string graphicsDeviceName => "Stand-in";
-        public static bool supportsGyroscope => false;
-        public static bool supportsAccelerometer => false;
         // Stable for a profile folder: made once and kept there.
         public static string deviceUniqueIdentifier
         {
@@ -212,80 +170,54 @@ namespace UnityEngine
         F1 = 282, F2, F3, F4, F5, F6, F7, F8, F9, F10, F11, F12, RightShift = 303, LeftShift, RightControl, LeftControl, RightAlt, LeftAlt,
         Menu = 319, Mouse0 = 323, Mouse1, Mouse2, Mouse3, Mouse4, Mouse5, Mouse6
     }
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-    public struct Touch { public int fingerId; public Vector2 position, deltaPosition; public float deltaTime; public int tapCount; public TouchPhase phase; }
-    public class Gyroscope { public bool enabled { get; set; } public Quaternion attitude => Quaternion.identity; public Vector3 gravity => Vector3.down; public Vector3 rotationRate => Vector3.zero; public Vector3 userAcceleration => Vector3.zero; }
+    public struct Touch { public Vector2 position, deltaPosition; }
+    public class Gyroscope { public bool enabled { get; set; } }
 
     // A device stand-in: the host sets the state; edges hold for the one frame after a change.
     public static class Input
     {
         internal static Vector3 hostMouse; internal static readonly bool[] hostButtons = new bool[3];
         internal static readonly HashSet<KeyCode> hostKeys = new HashSet<KeyCode>();
-        static Vector3 mouse, lastMouse; static readonly bool[] now = new bool[3], down = new bool[3], up = new bool[3];
+        static Vector3 mouse; static readonly bool[] now = new bool[3], down = new bool[3], up = new bool[3];
         static HashSet<KeyCode> keys = new HashSet<KeyCode>(), keysDown = new HashSet<KeyCode>(), keysUp = new HashSet<KeyCode>();
         static readonly Gyroscope gyroscope = new Gyroscope();
         internal static void NextFrame()
         {
-            lastMouse = mouse; mouse = hostMouse;
+            mouse = hostMouse;
             for (int i = 0; i < 3; i++) { down[i] = hostButtons[i] && !now[i]; up[i] = !hostButtons[i] && now[i]; now[i] = hostButtons[i]; }
             keysDown = new HashSet<KeyCode>(hostKeys.Except(keys)); keysUp = new HashSet<KeyCode>(keys.Except(hostKeys)); keys = new HashSet<KeyCode>(hostKeys);
         }
-        internal static void Reset() { hostMouse = mouse = lastMouse = Vector3.zero; Array.Clear(hostButtons); Array.Clear(now); Array.Clear(down); Array.Clear(up); hostKeys.Clear(); keys.Clear(); keysDown.Clear(); keysUp.Clear(); }
+        internal static void Reset() { hostMouse = mouse = Vector3.zero; Array.Clear(hostButtons); Array.Clear(now); Array.Clear(down); Array.Clear(up); hostKeys.Clear(); keys.Clear(); keysDown.Clear(); keysUp.Clear(); }
         public static Vector3 mousePosition => mouse;
-        public static Vector2 mouseScrollDelta => Vector2.zero;
-        public static bool mousePresent => true;
         public static bool GetMouseButton(int b) => b >= 0 && b < 3 && now[b];
         public static bool GetMouseButtonDown(int b) => b >= 0 && b < 3 && down[b];
         public static bool GetMouseButtonUp(int b) => b >= 0 && b < 3 && up[b];
         public static bool GetKey(KeyCode k) => keys.Contains(k);
         public static bool GetKeyDown(KeyCode k) => keysDown.Contains(k);
         public static bool GetKeyUp(KeyCode k) => keysUp.Contains(k);
-        public static bool anyKey => keys.Count > 0 || now.Any(b => b);
-        public static bool anyKeyDown => keysDown.Count > 0 || down.Any(b => b);
-        public static float GetAxis(string name) => name == "Mouse X" ? (mouse.x - lastMouse.x) * 0.1f : name == "Mouse Y" ? (mouse.y - lastMouse.y) * 0.1f : 0f;
-        public static float GetAxisRaw(string name) => GetAxis(name);
-        public static bool GetButton(string name) => false;
-        public static bool GetButtonDown(string name) => false;
-        public static bool GetButtonUp(string name) => false;
         public static int touchCount => 0;
-        public static Touch[] touches => new Touch[0];
         public static Touch GetTouch(int i) => throw new ArgumentException("Index out of bounds.");
-        public static bool touchSupported => false;
-        public static bool multiTouchEnabled { get; set; } = true;
-        public static bool simulateMouseWithTouches { get; set; } = true;
         public static Gyroscope gyro => gyroscope;
-        public static Vector3 acceleration => Vector3.zero;
-        public static DeviceOrientation deviceOrientation => DeviceOrientation.Unknown;
-        public static string inputString => "";
     }
 
     public static class Debug
     {
-        public static bool isDebugBuild => false;
         static void Write(LogType t, string label, object m)
         {
             var s = m?.ToString() ?? "Null";
             Console.WriteLine($"[{label}] {s}");
             EngineHost.RaiseLogged(s, t);
-            Application.RaiseLog(s, "", t);
         }
         public static void Log(object message) => Write(LogType.Log, "Log", message);
         public static void Log(object message, Object context) => Log(message);
-        public static void LogFormat(string format, params object[] args) => Log(string.Format(format, args));
         public static void LogWarning(object message) => Write(LogType.Warning, "Warning", message);
         public static void LogWarning(object message, Object context) => LogWarning(message);
-        public static void LogWarningFormat(string format, params object[] args) => LogWarning(string.Format(format, args));
         public static void LogError(object message) => Write(LogType.Error, "Error", message);
         public static void LogError(object message, Object context) => LogError(message);
-        public static void LogErrorFormat(string format, params object[] args) => LogError(string.Format(format, args));
         public static void LogException(Exception e) => Write(LogType.Exception, "Exception", e);
         public static void LogException(Exception e, Object context) => LogException(e);
-        public static void LogAssertion(object message) => Write(LogType.Assert, "Assert", message);
-        public static void Assert(bool condition) { if (!condition) LogAssertion("Assertion failed"); }
-        public static void Assert(bool condition, object message) { if (!condition) LogAssertion(message); }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color = default, float duration = 0f, bool depthTest = true) { }
+        public static void DrawLine(Vector3 start, Vector3 end, Color color = default, float duration = 0f) { }
         public static void DrawRay(Vector3 start, Vector3 dir, Color color = default, float duration = 0f, bool depthTest = true) { }
-        public static void Break() { }
     }
 
     // Kept in a file under the persistent data path, written on every change.
@@ -332,20 +264,6 @@ namespace UnityEngine
 
 namespace UnityEngine.Assertions
 {
-    public class AssertionException : Exception { public AssertionException(string message, string userMessage) : base(message + (userMessage != null ? " " + userMessage : "")) { } }
-    public static class Assert
-    {
-        public static bool raiseExceptions = true;
-        static void Fail(string what, string message)
-        {
-            if (raiseExceptions) throw new AssertionException("Assertion failure. " + what, message);
-            Debug.LogAssertion("Assertion failure. " + what + (message != null ? " " + message : ""));
-        }
-        public static void IsTrue(bool c, string message = null) { if (!c) Fail("Value was False", message); }
-        public static void IsFalse(bool c, string message = null) { if (c) Fail("Value was True", message); }
-        public static void IsNull(object v, string message = null) { if (!(v == null || v is Object o && o == null)) Fail("Value was not Null", message); }
-        public static void IsNotNull(object v, string message = null) { if (v == null || v is Object o && o == null) Fail("Value was Null", message); }
-        public static void AreEqual<T>(T expected, T actual, string message = null) { if (!EqualityComparer<T>.Default.Equals(expected, actual)) Fail($"Values are not equal. Expected: {expected} == {actual}", message); }
-        public static void AreNotEqual<T>(T expected, T actual, string message = null) { if (EqualityComparer<T>.Default.Equals(expected, actual)) Fail($"Values are equal. Expected: {expected} != {actual}", message); }
-    }
+    /// Unity's assertions are compiled out of a release player; only the switch is read.
+    public static class Assert { public static bool raiseExceptions = true; }
 }

@@ -71,13 +71,7 @@ namespace UnityEngine
         public byte[] bytes => done ? data : new byte[0];
         public string text => done ? Encoding.UTF8.GetString(data).TrimStart('\uFEFF') : "";
         public Dictionary<string, string> responseHeaders => done ? headers : new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
-        public float progress => done ? 1f : 0f;
-        public float uploadProgress => done ? 1f : 0f;
-        public int bytesDownloaded => data.Length;
-        public Texture2D texture => new Texture2D(4, 4);
         public void Dispose() { }
-        public static string EscapeURL(string s) => Uri.EscapeDataString(s);
-        public static string UnEscapeURL(string s) => Uri.UnescapeDataString(s);
     }
 
     public class WWWForm
@@ -92,11 +86,6 @@ namespace UnityEngine
 
 namespace UnityEngine.Analytics
 {
-    public enum AnalyticsResult { Ok, NotInitialized, AnalyticsDisabled }
-    /// Unity's own analytics: nothing is sent.
-    public static class Analytics
-    {
-        public static AnalyticsResult CustomEvent(string customEventName, IDictionary<string, object> eventData = null) => AnalyticsResult.Ok;
-        public static AnalyticsResult Transaction(string productId, decimal amount, string currency) => AnalyticsResult.Ok;
-    }
+    /// Unity's own analytics: the game names the namespace only; nothing is sent.
+    public static class Analytics { }
 }

@@ -7,9 +7,6 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-    public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSaveInEditor = 4, NotEditable = 8, DontSaveInBuild = 16, DontUnloadUnusedAsset = 32, DontSave = 52, HideAndDontSave = 61 }
-    public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
-    public enum PrimitiveType { Sphere, Capsule, Cylinder, Cube, Plane, Quad }
 
     public class Object
     {
@@ -17,9 +14,7 @@ namespace UnityEngine
         [NonSerialized] internal int id = ++nextId;
         [NonSerialized] internal bool destroyed;
         [NonSerialized] string objName = "";
-        [NonSerialized] public HideFlags hideFlags;
         public virtual string name { get => objName; set => objName = value; }
-        public int GetInstanceID() => id;
         static bool IsNull(Object o) => ReferenceEquals(o, null) || o.destroyed;
         public static bool operator ==(Object a, Object b) { bool an = IsNull(a), bn = IsNull(b); return an || bn ? an && bn : ReferenceEquals(a, b); }
         public static bool operator !=(Object a, Object b) => !(a == b);
@@ -30,7 +25,6 @@ namespace UnityEngine
 
         public static void Destroy(Object obj, float t = 0f) { if (!IsNull(obj)) Engine.pendingDestroy.Add((obj, Time.time + t)); }
         public static void DestroyImmediate(Object obj, bool allowAssets = false) => Engine.DestroyNow(obj);
-        public static void DestroyObject(Object obj, float t = 0f) => Destroy(obj, t);
         public static void DontDestroyOnLoad(Object target)
         {
             var go = target as GameObject ?? (target as Component)?.gameObject;
@@ -83,11 +77,9 @@ namespace UnityEngine
         public Transform transform => (Transform)comps[0];
         public GameObject gameObject => this;
         public string tag { get => tagName; set => tagName = value; }
-        public bool CompareTag(string t) => tagName == t;
         public bool activeSelf => self;
         public bool activeInHierarchy { get { var p = transform.parentT; return self && (p != null ? p.gameObject.activeInHierarchy : !asset); } }
         public bool active { get => activeInHierarchy; set => SetActive(value); }
-        public bool isStatic { get; set; }
         public void SetActive(bool value) { if (self == value) return; self = value; Engine.Refresh(this); }
 
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
@@ -105,18 +97,9 @@ namespace UnityEngine
             Engine.RefreshComponent(c);
             return c;
         }
-        public static GameObject CreatePrimitive(PrimitiveType t)
-        {
-            var go = new GameObject(t.ToString());
-            go.AddComponent<MeshFilter>(); go.AddComponent<MeshRenderer>();
-            if (t == PrimitiveType.Sphere) go.AddComponent<SphereCollider>(); else go.AddComponent<BoxCollider>();
-            return go;
-        }
 
-        static bool Match<T>(Component c) => c is T;
         public T GetComponent<T>() { foreach (var c in comps) if (c is T t) return t; return default; }
         public Component GetComponent(Type type) => comps.FirstOrDefault(type.IsInstanceOfType);
-        public Component GetComponent(string type) => comps.FirstOrDefault(c => c.GetType().Name == type);
         public T[] GetComponents<T>() => comps.OfType<T>().ToArray();
         public void GetComponents<T>(List<T> results) { results.Clear(); results.AddRange(comps.OfType<T>()); }
         public Component[] GetComponents(Type type) => comps.Where(type.IsInstanceOfType).ToArray();
@@ -143,10 +126,6 @@ namespace UnityEngine
         public Component GetComponentInParent(Type type) => Ancestors(false).Select(g => g.GetComponent(type)).FirstOrDefault(c => c != null);
         public T[] GetComponentsInParent<T>(bool includeInactive = false) => Ancestors(includeInactive).SelectMany(g => g.comps.OfType<T>()).ToArray();
 
-        public void SendMessage(string method, object value = null, SendMessageOptions o = SendMessageOptions.RequireReceiver) => Engine.Send(comps, method, value, o);
-        public void SendMessageUpwards(string method, object value = null, SendMessageOptions o = SendMessageOptions.RequireReceiver) => Engine.Send(Ancestors(false).SelectMany(g => g.comps), method, value, o);
-        public void BroadcastMessage(string method, object value = null, SendMessageOptions o = SendMessageOptions.RequireReceiver) => Engine.Send(Subtree(false).SelectMany(g => g.comps), method, value, o);
-
         public static GameObject Find(string name)
         {
             if (name.Contains('/'))
@@ -158,9 +137,6 @@ namespace UnityEngine
             }
             return Engine.AllSceneObjects().FirstOrDefault(g => g.name == name && g.activeInHierarchy);
         }
-        public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
-        public static GameObject FindGameObjectWithTag(string tag) => FindGameObjectsWithTag(tag).FirstOrDefault();
-        public static GameObject[] FindGameObjectsWithTag(string tag) => Engine.AllSceneObjects().Where(g => g.tagName == tag && g.activeInHierarchy).ToArray();
     }
 
     public class Component : Object
@@ -173,10 +149,8 @@ namespace UnityEngine
         public Transform transform => go?.transform;
         public override string name { get => go?.name; set { if (go != null) go.name = value; } }
         public string tag { get => go.tag; set => go.tag = value; }
-        public bool CompareTag(string t) => go.CompareTag(t);
         public T GetComponent<T>() => go.GetComponent<T>();
         public Component GetComponent(Type type) => go.GetComponent(type);
-        public Component GetComponent(string type) => go.GetComponent(type);
         public T[] GetComponents<T>() => go.GetComponents<T>();
         public void GetComponents<T>(List<T> r) => go.GetComponents(r);
         public Component[] GetComponents(Type type) => go.GetComponents(type);
@@ -192,9 +166,6 @@ namespace UnityEngine
         public T GetComponentInParent<T>(bool includeInactive) => go.GetComponentInParent<T>(includeInactive);
         public Component GetComponentInParent(Type type) => go.GetComponentInParent(type);
         public T[] GetComponentsInParent<T>(bool includeInactive = false) => go.GetComponentsInParent<T>(includeInactive);
-        public void SendMessage(string method, object value = null, SendMessageOptions o = SendMessageOptions.RequireReceiver) => go.SendMessage(method, value, o);
-        public void SendMessageUpwards(string method, object value = null, SendMessageOptions o = SendMessageOptions.RequireReceiver) => go.SendMessageUpwards(method, value, o);
-        public void BroadcastMessage(string method, object value = null, SendMessageOptions o = SendMessageOptions.RequireReceiver) => go.BroadcastMessage(method, value, o);
     }
 
     public class Behaviour : Component
@@ -207,41 +178,23 @@ namespace UnityEngine
 
     public class MonoBehaviour : Behaviour
     {
-        public bool useGUILayout = true;
-        public static void print(object message) => Debug.Log(message);
-        public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine, null);
-        public Coroutine StartCoroutine(string methodName, object value = null)
-        {
-            var m = Engine.FindMethod(GetType(), methodName);
-            if (m == null) { Debug.LogError($"Coroutine '{methodName}' couldn't be started!"); return null; }
-            return Engine.StartCoroutine(this, (IEnumerator)m.Invoke(this, m.GetParameters().Length == 1 ? new[] { value } : null), methodName);
-        }
+        public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
         public void StopCoroutine(IEnumerator routine) => Engine.StopCoroutines(this, c => c.root == routine);
         public void StopCoroutine(Coroutine routine) => Engine.StopCoroutines(this, c => c == routine);
-        public void StopCoroutine(string methodName) => Engine.StopCoroutines(this, c => c.method == methodName);
         public void StopAllCoroutines() => Engine.StopCoroutines(this, c => true);
-        public void Invoke(string methodName, float time) => Engine.invokes.Add(new Engine.Invocation { owner = this, method = methodName, at = Time.time + time, rate = -1 });
-        public void InvokeRepeating(string methodName, float time, float repeatRate) => Engine.invokes.Add(new Engine.Invocation { owner = this, method = methodName, at = Time.time + time, rate = repeatRate });
-        public void CancelInvoke() => Engine.invokes.RemoveAll(i => i.owner == (object)this);
-        public void CancelInvoke(string methodName) => Engine.invokes.RemoveAll(i => i.owner == (object)this && i.method == methodName);
-        public bool IsInvoking() => Engine.invokes.Any(i => i.owner == (object)this);
-        public bool IsInvoking(string methodName) => Engine.invokes.Any(i => i.owner == (object)this && i.method == methodName);
     }
 
     public class ScriptableObject : Object
     {
         public ScriptableObject() { }
         public static T CreateInstance<T>() where T : ScriptableObject => (T)CreateInstance(typeof(T));
-        public static ScriptableObject CreateInstance(string className) => CreateInstance(AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(className)).First(t => t != null));
         public static ScriptableObject CreateInstance(Type type) { var s = Create(type); Awaken(s); return s; }
         internal static ScriptableObject Create(Type type) { var s = (ScriptableObject)Activator.CreateInstance(type, true); Engine.scriptables.Add(s); return s; }
         internal static void Awaken(ScriptableObject s) { Engine.Call(s, "Awake"); Engine.Call(s, "OnEnable"); }
-        public void SetDirty() { }
     }
 
     public abstract class YieldInstruction { }
     public sealed class WaitForEndOfFrame : YieldInstruction { }
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
     public sealed class WaitForSeconds : YieldInstruction { internal float seconds; public WaitForSeconds(float seconds) { this.seconds = seconds; } }
     public abstract class CustomYieldInstruction : IEnumerator
     {
@@ -250,18 +203,10 @@ namespace UnityEngine
         public bool MoveNext() => keepWaiting;
         public virtual void Reset() { }
     }
-    public sealed class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        readonly float until;
-        public WaitForSecondsRealtime(float time) { until = Time.realtimeSinceStartup + time; }
-        public override bool keepWaiting => Time.realtimeSinceStartup < until;
-    }
-    public sealed class WaitUntil : CustomYieldInstruction { readonly Func<bool> p; public WaitUntil(Func<bool> p) { this.p = p; } public override bool keepWaiting => !p(); }
-    public sealed class WaitWhile : CustomYieldInstruction { readonly Func<bool> p; public WaitWhile(Func<bool> p) { this.p = p; } public override bool keepWaiting => p(); }
-    public class AsyncOperation : YieldInstruction { public bool isDone => true; public float progress => 1f; public bool allowSceneActivation { get; set; } = true; public int priority { get; set; } }
+    public class AsyncOperation : YieldInstruction { }
     public sealed class Coroutine : YieldInstruction
     {
-        internal MonoBehaviour owner; internal IEnumerator root; internal string method;
+        internal MonoBehaviour owner; internal IEnumerator root;
         internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal bool done; internal int kind; internal float until; internal int frame; internal Coroutine waitFor;
     }
@@ -269,19 +214,7 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
     [AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
-    [AttributeUsage(AttributeTargets.Class)] public sealed class DisallowMultipleComponent : Attribute { }
-    [AttributeUsage(AttributeTargets.Class)] public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menu, int order = 0) { } }
-    [AttributeUsage(AttributeTargets.Class)] public sealed class CreateAssetMenuAttribute : Attribute { public string fileName, menuName; public int order; }
-    [AttributeUsage(AttributeTargets.Method)] public sealed class ContextMenu : Attribute { public ContextMenu(string item) { } }
-    [AttributeUsage(AttributeTargets.Method)] public sealed class RuntimeInitializeOnLoadMethodAttribute : Attribute { }
-    public abstract class PropertyAttribute : Attribute { }
-    public sealed class HeaderAttribute : PropertyAttribute { public readonly string header; public HeaderAttribute(string header) { this.header = header; } }
-    public sealed class TooltipAttribute : PropertyAttribute { public readonly string tooltip; public TooltipAttribute(string tooltip) { this.tooltip = tooltip; } }
-    public sealed class SpaceAttribute : PropertyAttribute { public SpaceAttribute(float height = 8) { } }
-    public sealed class RangeAttribute : PropertyAttribute { public readonly float min, max; public RangeAttribute(float min, float max) { this.min = min; this.max = max; } }
-    public sealed class MinAttribute : PropertyAttribute { public MinAttribute(float min) { } }
-    public sealed class TextAreaAttribute : PropertyAttribute { public TextAreaAttribute(int minLines = 3, int maxLines = 3) { } }
-    public sealed class MultilineAttribute : PropertyAttribute { public MultilineAttribute(int lines = 3) { } }
+    public sealed class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true, Inherited = true)]
     public sealed class RequireComponent : Attribute
     {
@@ -290,9 +223,4 @@ namespace UnityEngine
         public RequireComponent(Type t, Type t1) { m_Type0 = t; m_Type1 = t1; }
         public RequireComponent(Type t, Type t1, Type t2) { m_Type0 = t; m_Type1 = t1; m_Type2 = t2; }
     }
-}
-namespace UnityEngine.Serialization
-{
-    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
-    public sealed class FormerlySerializedAsAttribute : Attribute { public FormerlySerializedAsAttribute(string oldName) { oldName_ = oldName; } public string oldName_; public string oldName => oldName_; }
 }

@@ -1,4 +1,4 @@
-// Stand-in of the Unity engine: the player loop (messages, activation, coroutines, invokes, deferred destroy) and Instantiate's deep copy.
+// Stand-in of the Unity engine: the player loop (messages, activation, coroutines, deferred destroy) and Instantiate's deep copy.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -13,41 +13,34 @@ namespace UnityEngine
         internal static readonly List<(Object obj, float at)> pendingDestroy = new List<(Object, float)>();
         internal static readonly List<ScriptableObject> scriptables = new List<ScriptableObject>();
         internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
-        internal static readonly List<Invocation> invokes = new List<Invocation>();
         internal static int building;
-        internal class Invocation { public MonoBehaviour owner; public string method; public float at, rate; }
 
         internal static IEnumerable<GameObject> AllSceneObjects() => roots.Where(r => !r.asset).ToArray().SelectMany(r => r.Subtree(true));
         internal static IEnumerable<MonoBehaviour> LiveBehaviours() =>
             AllSceneObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.comps.OfType<MonoBehaviour>()).Where(b => b.enabled && b.awoken).ToList();
 
-        static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
-        internal static MethodInfo FindMethod(Type t, string name)
+        static readonly Dictionary<(Type, string, int), MethodInfo> methods = new Dictionary<(Type, string, int), MethodInfo>();
+        // A message method of any access, declared on the type or a base (as Unity finds them).
+        static MethodInfo FindMethod(Type t, string name, int args)
         {
-            if (methods.TryGetValue((t, name), out var m)) return m;
+            if (methods.TryGetValue((t, name, args), out var m)) return m;
             for (var k = t; k != null && m == null; k = k.BaseType)
                 m = k.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-                    .Where(x => x.Name == name && x.GetParameters().Length <= 1 && !x.IsGenericMethodDefinition).OrderBy(x => x.GetParameters().Length).FirstOrDefault();
-            return methods[(t, name)] = m;
+                    .FirstOrDefault(x => x.Name == name && x.GetParameters().Length == args && !x.IsGenericMethodDefinition);
+            return methods[(t, name, args)] = m;
         }
-        // Calls a message method (Unity's reflection-found Awake, Update...); exceptions are logged as Unity does.
+        // Calls a message (Awake, Update, OnTriggerEnter(other)...); an exception is logged and the loop goes on, as in Unity.
         internal static bool Call(Object target, string name, object arg = null)
         {
-            var m = FindMethod(target.GetType(), name);
+            var m = FindMethod(target.GetType(), name, arg == null ? 0 : 1);
             if (m == null) return false;
             try
             {
-                var r = m.Invoke(target, m.GetParameters().Length == 1 ? new[] { arg } : null);
-                if (r is IEnumerator e && target is MonoBehaviour mb) StartCoroutine(mb, e, null);
+                var r = m.Invoke(target, arg == null ? null : new[] { arg });
+                if (r is IEnumerator e && target is MonoBehaviour mb) StartCoroutine(mb, e);
             }
             catch (TargetInvocationException e) { Debug.LogException(e.InnerException ?? e, target); }
             return true;
-        }
-        internal static void Send(IEnumerable<Component> comps, string method, object value, SendMessageOptions o)
-        {
-            bool any = false;
-            foreach (var c in comps.OfType<MonoBehaviour>().ToList()) any |= Call(c, method, value);
-            if (!any && o == SendMessageOptions.RequireReceiver) Debug.LogError($"SendMessage {method} has no receiver!");
         }
 
         // Brings each component of the subtree in line with its object's active state: Awake, OnEnable, OnDisable.
@@ -95,10 +88,10 @@ namespace UnityEngine
                 default: obj.destroyed = true; break;
             }
         }
-        static void Forget(MonoBehaviour mb) { StopCoroutines(mb, x => true); invokes.RemoveAll(i => i.owner == (object)mb); }
+        static void Forget(MonoBehaviour mb) => StopCoroutines(mb, x => true);
 
         // ---- coroutines ----
-        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string method)
+        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
             if (routine == null) { Debug.LogError("Coroutine routine is null"); return null; }
             if (owner.destroyed || !owner.gameObject.activeInHierarchy)
@@ -106,7 +99,7 @@ namespace UnityEngine
                 Debug.LogError($"Coroutine couldn't be started because the the game object '{owner.name}' is inactive!");
                 return null;
             }
-            var co = new Coroutine { owner = owner, root = routine, method = method };
+            var co = new Coroutine { owner = owner, root = routine };
             co.stack.Push(routine);
             coroutines.Add(co);
             Advance(co);
@@ -152,17 +145,6 @@ namespace UnityEngine
                 if (ready) Advance(co);
             }
         }
-        static void RunInvokes()
-        {
-            foreach (var i in invokes.ToList())
-            {
-                if (!invokes.Contains(i) || Time.time < i.at) continue;
-                if (i.owner.destroyed) { invokes.Remove(i); continue; }
-                if (i.rate > 0) i.at += i.rate; else invokes.Remove(i);
-                if (!Call(i.owner, i.method)) Debug.LogError($"Trying to Invoke method: {i.owner.GetType().Name}.{i.method} couldn't be called.");
-            }
-        }
-
         // ---- one frame ----
         internal static void Step()
         {
@@ -171,9 +153,7 @@ namespace UnityEngine
             Physics.CheckTriggers();
             var live = LiveBehaviours();
             foreach (var b in live) if (!b.started && !b.destroyed && b.isActiveAndEnabled) { b.started = true; Call(b, "Start"); }
-            foreach (var b in live) if (b.started && !b.destroyed && b.isActiveAndEnabled) Call(b, "FixedUpdate");
             foreach (var b in live) if (b.started && !b.destroyed && b.isActiveAndEnabled) Call(b, "Update");
-            RunInvokes();
             RunCoroutines(false);
             foreach (var g in AllSceneObjects().Where(g => g.activeInHierarchy).ToList())
                 foreach (var c in g.comps.ToArray()) if (!(c is MonoBehaviour) && (!(c is Behaviour b) || b.enabled)) c.EngineTick();
@@ -189,7 +169,7 @@ namespace UnityEngine
         internal static void Reset()
         {
             foreach (var r in roots.ToList()) { foreach (var g in r.Subtree(true)) { g.destroyed = true; foreach (var c in g.comps) c.destroyed = true; } }
-            roots.Clear(); pendingDestroy.Clear(); coroutines.Clear(); invokes.Clear(); scriptables.Clear(); building = 0;
+            roots.Clear(); pendingDestroy.Clear(); coroutines.Clear(); scriptables.Clear(); building = 0;
         }
     }
 
@@ -239,6 +219,10 @@ namespace UnityEngine
             return go;
         }
         static readonly Assembly engine = typeof(Object).Assembly;
+        // As Unity's serializer: the default constructor where there is one, else a blank object.
+        internal static object New(Type t) =>
+            t.IsValueType || t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+                ? Activator.CreateInstance(t, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t);
         internal static IEnumerable<FieldInfo> Fields(Type t)
         {
             for (var k = t; k != null && k != typeof(object); k = k.BaseType)
@@ -298,8 +282,7 @@ namespace UnityEngine
             if (t.IsValueType && t.Assembly == engine) return v;
             if (t.Assembly == engine || t.IsDefined(typeof(SerializableAttribute), false))
             {
-                var n = t.IsValueType ? Activator.CreateInstance(t) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t);
-                if (!t.IsValueType && t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null) n = Activator.CreateInstance(t, true);
+                var n = New(t);
                 foreach (var f in Fields(t))
                     if (t.Assembly == engine ? !f.IsStatic && !f.IsNotSerialized : IsSerialized(f)) f.SetValue(n, CloneValue(f.GetValue(v), map, depth + 1));
                 return n;

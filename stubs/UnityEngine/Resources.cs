@@ -6,7 +6,6 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Text.Json;
-using UnityEngine.Serialization;
 
 namespace UnityEngine
 {
@@ -59,12 +58,9 @@ namespace UnityEngine
             if (type == typeof(TextAsset) || type == typeof(Object) && text != null)
                 return text == null ? null : new TextAsset { data = File.ReadAllBytes(text), name = stem };
             Object blank =
-                type == typeof(Sprite) ? new Sprite { texture = new Texture2D(4, 4) { name = stem }, rect = new Rect(0, 0, 4, 4) } :
-                type == typeof(Texture2D) || type == typeof(Texture) ? new Texture2D(4, 4) :
+                type == typeof(Sprite) ? new Sprite() :
                 type == typeof(AudioClip) ? new AudioClip() :
-                type == typeof(Font) ? new Font() :
                 type == typeof(Material) ? new Material(Shader.Find("Standard")) :
-                type == typeof(AnimationClip) ? new AnimationClip() :
                 type == typeof(Object) ? new TextAsset { data = File.ReadAllBytes(files[0]) } : null;
             if (blank != null) blank.name = stem;
             return blank;
@@ -95,12 +91,8 @@ namespace UnityEngine
         {
             foreach (var f in Cloner.Fields(target.GetType()).Where(Cloner.IsSerialized))
             {
-                var names = new[] { f.Name }.Concat(f.GetCustomAttributes<FormerlySerializedAsAttribute>().Select(a => a.oldName));
-                bool found = false;
-                if (json.ValueKind == JsonValueKind.Object)
-                    foreach (var n in names)
-                        if (json.TryGetProperty(n, out var v)) { f.SetValue(target, Convert(v, f.FieldType, f.GetValue(target), depth)); found = true; break; }
-                if (!found && f.GetValue(target) == null && !typeof(Object).IsAssignableFrom(f.FieldType)) f.SetValue(target, Default(f.FieldType, depth));
+                if (json.ValueKind == JsonValueKind.Object && json.TryGetProperty(f.Name, out var v)) f.SetValue(target, Convert(v, f.FieldType, f.GetValue(target), depth));
+                else if (f.GetValue(target) == null && !typeof(Object).IsAssignableFrom(f.FieldType)) f.SetValue(target, Default(f.FieldType, depth));
             }
         }
         static object Default(Type t, int depth)
@@ -108,7 +100,7 @@ namespace UnityEngine
             if (t == typeof(string)) return "";
             if (t.IsArray) return Array.CreateInstance(t.GetElementType(), 0);
             if (depth > 6 || t.IsAbstract) return null;
-            var o = Activator.CreateInstance(t, true);
+            var o = Cloner.New(t);
             if (!t.IsGenericType || t.GetGenericTypeDefinition() != typeof(List<>)) Populate(o, default, depth + 1);
             return o;
         }
@@ -118,6 +110,7 @@ namespace UnityEngine
             if (e.ValueKind == JsonValueKind.Null) return t.IsValueType ? current : Default(t, depth);
             if (t == typeof(string)) return e.ValueKind == JsonValueKind.String ? e.GetString() : e.GetRawText();
             if (t == typeof(bool)) return e.ValueKind == JsonValueKind.True || e.ValueKind == JsonValueKind.Number && e.GetDouble() != 0;
+            if (t == typeof(LayerMask) && e.ValueKind == JsonValueKind.Number) return (LayerMask)e.GetInt32();
             if (t.IsEnum) return e.ValueKind == JsonValueKind.Number ? Enum.ToObject(t, e.GetInt64()) : Enum.Parse(t, e.GetString(), true);
             if (t.IsPrimitive)
             {
@@ -131,7 +124,7 @@ namespace UnityEngine
                 if (t.IsArray) { var a = Array.CreateInstance(et, items.Count); for (int i = 0; i < items.Count; i++) a.SetValue(items[i], i); return a; }
                 var l = (IList)Activator.CreateInstance(t); foreach (var x in items) l.Add(x); return l;
             }
-            var o = current ?? (t.IsAbstract ? null : Activator.CreateInstance(t, true));
+            var o = current ?? (t.IsAbstract ? null : Cloner.New(t));
             if (o != null && depth < 8) Populate(o, e, depth + 1);
             return o;
         }

@@ -7,7 +7,9 @@ namespace Translation {
     /// <summary>
     /// Brings the scene's labels into the loaded language: a Text whose text is a key shows that
     /// key's text, and its key is remembered for later switches while the label still shows it.
-    /// After the first pass every scene change runs it too, so a newly loaded scene is translated.
+    /// From the first pass on every scene change runs one too. A scene load takes effect after the
+    /// call that asks for it, so while the current level's scene is not yet in, the pass is made
+    /// again once it is.
     /// </summary>
     public static class TranslationEngine {
         class Entry {
@@ -22,6 +24,14 @@ namespace Translation {
                 followsScenes = true;
                 Level.SceneChanged += level => Translate();
             }
+            translateNow();
+            var level = Level.currentLevel;
+            if (level != null && level.sceneName != Utils.LoadedSceneName()) {
+                Task.WaitForCondition(() => Utils.LoadedSceneName() == level.sceneName, translateNow, false);
+            }
+        }
+
+        static void translateNow() {
             var words = Translator.Current.Words;
             labels.Keys.Where(t => !t).ToList().ForEach(t => labels.Remove(t));
             foreach (var label in Object.FindObjectsOfType<Text>()) {

@@ -46,9 +46,8 @@ namespace Translation {
                     rows[key] = Enumerable.Range(1, codes.Length).Select(i => i < cells.Length ? cells[i] : string.Empty).ToArray();
                 }
             }
-            string[] versionRow;
-            if (!rows.TryGetValue(versionKey, out versionRow)) return;
-            version = versionRow[0];
+            if (!rows.ContainsKey(versionKey)) return;
+            version = take(versionKey, codes.Length)[0];
             names = take(nameKey, codes.Length);
             translationHelpers = take(translatorsKey, codes.Length).ToList();
             languages = codes;
@@ -100,7 +99,7 @@ namespace Translation {
 
         string[] take(string key, int count) {
             string[] row;
-            var taken = rows.TryGetValue(key, out row) ? row : new string[count].Select(_ => string.Empty).ToArray();
+            var taken = rows.TryGetValue(key, out row) ? row : Enumerable.Repeat(string.Empty, count).ToArray();
             rows.Remove(key);
             return taken;
         }
