@@ -171,6 +171,8 @@ public static class Program
 		if (win)
 			foreach (var t in win.GetComponentsInChildren<Text>())
 				if (!string.IsNullOrEmpty(t.text)) Console.WriteLine("label: " + t.text.Replace("\n", "\\n"));
+		foreach (var st in UnityEngine.Object.FindObjectsOfType<StoryTeller>())
+			Console.WriteLine("story: " + st.textGo.GetComponent<Text>().text.Replace("\n", "\\n"));
 		if (GameController.HasInstance())
 			foreach (var walker in GameController.Instance.Walkers)
 				Console.WriteLine("walker: " + walker.name + " at " + (walker.currPoint ? walker.currPoint.name : "none"));

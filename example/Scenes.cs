@@ -7,8 +7,6 @@ using UnityEngine.UI;
 /// </summary>
 public static partial class Scenes
 {
-	public static readonly string[] Names = { "splash", "splash iap warning", "main", "1-1", "1-2", "story scene", "2-1", "2-2", "3-1", "4-1" };
-
 	public static void RegisterAll()
 	{
 		EngineHost.RegisterScene("splash", () => Build(Splash));
@@ -39,9 +37,9 @@ public static partial class Scenes
 		return go;
 	}
 
-	static void Splash() { Go("Splash Screen").Add<SplashScreen>(); }
+	public static void Splash() { Go("Splash Screen").Add<SplashScreen>(); }
 
-	static void IapWarning()
+	public static void IapWarning()
 	{
 		var root = Go("Iap Warning");
 		root.Add<Canvas>();
@@ -52,7 +50,7 @@ public static partial class Scenes
 
 	// ---- the main world ----
 
-	static void MainWorld()
+	public static void MainWorld()
 	{
 		var ui = Core(true);
 		var cam = CameraAndBackground(new Vector3(2, 0, 0.5f), 5, "poi 0 max fov", "poi 1", "poi 2");
@@ -90,6 +88,7 @@ public static partial class Scenes
 		var walk = Ev<WalkCommand>(walkOut.transform, "walk out");
 		walk.Target = hall.Root;
 		var walkOutSeq = Seq(walkOut, walk);
+		walkOutSeq.eventEnabled = false;
 		var np = ButtonBlock(null, "door " + i, 0, 0, 0, new ScriptableEvent[] { enter }, door);
 		var bp = door.GetComponent<WorldPiece>();
 		var threshold = new[] { Side(np, Vector3.back), Side(hall, Vector3.forward) };
@@ -123,35 +122,35 @@ public static partial class Scenes
 		CommonWindows(t);
 		wm.initialWindow = hud.GetComponent<Window>();
 
-		hud.MainMenuButton = Btn(hud.transform, "Menu", "Menu", W(menu).Open);
+		hud.MainMenuButton = Btn(hud.transform, "Menu", "menu", W(menu).Open);
 
 		var m = menu.transform;
-		Btn(m, "Main Menu Close", "Play", W(menu).Hide);
-		Btn(m, "Settings Button", "Settings", W(settings).Open);
-		Btn(m, "Languages Button", "Language", W(langs).Open);
-		Btn(m, "Credits Button", "Credits", W(credits).Open);
+		Btn(m, "Main Menu Close", "play", W(menu).Hide);
+		Btn(m, "Settings Button", "settings", W(settings).Open);
+		Btn(m, "Languages Button", "languages", W(langs).Open);
+		Btn(m, "Credits Button", "credits", W(credits).Open);
 		var fullButton = Btn(m, "Full Version Button", "buy", W(full).Open);
 		menu.DisableFullVersionButtonEvent = fullButton.gameObject.Add<InteractableSwitcher>();
 		menu.EnterFriendsCodeHolder = Go("Enter Code Holder", m).Add<CanvasGroup>();
-		menu.EnterFriendsCodeButtonLabel = Btn(menu.EnterFriendsCodeHolder.transform, "Enter Code Button", "Enter a friend's code",
+		menu.EnterFriendsCodeButtonLabel = Btn(menu.EnterFriendsCodeHolder.transform, "Enter Code Button", "enter_code",
 			() => wm.UpdateUserStateAndOpen(W(enter))).GetComponentInChildren<Text>();
-		Btn(m, "Invite Friends Button", "Get keys", () => wm.UpdateUserStateAndOpen(W(self)));
-		Btn(m, "Feedback Button", "Feedback", W(feedback).Open);
-		var ach = Btn(m, "Achievements", "Achievements", menu.Achievements);
+		Btn(m, "Invite Friends Button", "get_keys", () => wm.UpdateUserStateAndOpen(W(self)));
+		Btn(m, "Feedback Button", "feedback", W(feedback).Open);
+		var ach = Btn(m, "Achievements", "achievements", menu.Achievements);
 		menu.AchievementButtons = new[] { ach.gameObject.Add<PlatformSpecificObject>() };
 		Btn(m, "YouTube", "YouTube", menu.YoutubeChannel);
 		Btn(m, "Twitter", "Twitter", menu.Twitter);
 		Btn(m, "Facebook", "Facebook", menu.FacebookGroup);
-		Btn(m, "Quit", "Quit", menu.QuitTheGame);
+		Btn(m, "Quit", "quit", menu.QuitTheGame);
 
 		var s = settings.transform;
-		settings.SoundToggle = Tgl(s, "Sound");
-		settings.MusicToggle = Tgl(s, "Music");
-		settings.SaveBatteryToggle = Tgl(s, "Save Battery");
-		settings.RestorePurchasesButton = Btn(s, "Restore Purchases", "Restore purchases");
+		settings.SoundToggle = Tgl(s, "Sound", "sound");
+		settings.MusicToggle = Tgl(s, "Music", "music");
+		settings.SaveBatteryToggle = Tgl(s, "Save Battery", "save_battery");
+		settings.RestorePurchasesButton = Btn(s, "Restore Purchases", "restore_purchases");
 		settings.VersionLabel = Label(s, "version", "");
 		settings.PurchaseDateLabel = Label(s, "purchase date", "");
-		Btn(s, "Settings Close", "Back", W(settings).Hide);
+		Btn(s, "Settings Close", "back", W(settings).Hide);
 
 		var template = Go("Language Button", langs.transform);
 		Btn(template.transform, "Language", "");
@@ -159,8 +158,8 @@ public static partial class Scenes
 		langs.LanguageButtonHolder = template.transform;
 		langs.ButtonsHolder = Go("Language Buttons", langs.transform).transform;
 		Go("placeholder", langs.ButtonsHolder);
-		Btn(langs.transform, "Help Translate", "Help with translation", langs.HelpWithTranslation);
-		Btn(langs.transform, "Languages Close", "Back", W(langs).Hide);
+		Btn(langs.transform, "Help Translate", "help_translate", langs.HelpWithTranslation);
+		Btn(langs.transform, "Languages Close", "back", W(langs).Hide);
 
 		var scroll = Go("Credits Scroll", credits.transform);
 		credits.ScrollRect = scroll.Add<ScrollRect>();
@@ -169,45 +168,45 @@ public static partial class Scenes
 		credits.ScrollAnimator.fieldName = "verticalNormalizedPosition";
 		credits.CreditsText = Label(scroll.transform, "credits", "A game by a small studio.");
 		credits.highlighColor = new Color(1, 0.8f, 0, 1);
-		Btn(credits.transform, "Credits Close", "Back", W(credits).Hide);
+		Btn(credits.transform, "Credits Close", "back", W(credits).Hide);
 
 		full.BuyButton = Btn(full.transform, "Buy", "buy");
 		full.PriceLabel = Label(full.transform, "price", "buy");
 		full.InviteFriendsHolder = Go("Invite Holder", full.transform).Add<CanvasGroup>();
-		Btn(full.InviteFriendsHolder.transform, "Get Keys", "Get keys", () => wm.UpdateUserStateAndOpen(W(self)));
-		Btn(full.transform, "Full Version Close", "Back", W(full).Hide);
+		Btn(full.InviteFriendsHolder.transform, "Get Keys", "get_keys", () => wm.UpdateUserStateAndOpen(W(self)));
+		Btn(full.transform, "Full Version Close", "back", W(full).Hide);
 
 		rate.WeHopeLabel = Label(rate.transform, "we hope", "");
 		rate.color = new Color(1, 0.8f, 0, 1);
-		Btn(rate.transform, "Rate", "Rate", rate.Rate);
-		Btn(rate.transform, "Later", "Later", W(rate).Hide);
+		Btn(rate.transform, "Rate", "rate", rate.Rate);
+		Btn(rate.transform, "Later", "later", W(rate).Hide);
 
 		feedback.FeedbackInputField = Go("Feedback Input", feedback.transform).Add<InputField>();
-		feedback.SendFeedbackButton = Btn(feedback.transform, "Send Feedback", "Send");
-		Btn(feedback.transform, "Feedback Close", "Back", W(feedback).Hide);
+		feedback.SendFeedbackButton = Btn(feedback.transform, "Send Feedback", "send");
+		Btn(feedback.transform, "Feedback Close", "back", W(feedback).Hide);
 
 		self.LockIndicator = Go("lock", self.transform).Add<Image>();
 		self.LockImages = new LockImages();
 		self.SelfReferalCode = Label(self.transform, "self code", "");
 		self.InfoLabel = Label(self.transform, "info", "");
-		Btn(self.transform, "Copy Code", "Copy", self.CopyToClipBoard);
-		Btn(self.transform, "Share", "Share", W(invite).Open);
-		Btn(self.transform, "Self Code Close", "Back", W(self).Hide);
+		Btn(self.transform, "Copy Code", "copy", self.CopyToClipBoard);
+		Btn(self.transform, "Share", "share", W(invite).Open);
+		Btn(self.transform, "Self Code Close", "back", W(self).Hide);
 
 		var loading = Go("code loading", enter.transform);
 		enter.CodeLoadingIndicator = Seq(loading, Alpha(loading, loading.Add<CanvasGroup>(), 0, 1));
 		enter.ErrorText = Label(enter.transform, "error", "");
 		enter.WindowContent = Go("content", enter.transform).Add<CanvasGroup>();
 		enter.InputField = Go("Code Input", enter.WindowContent.transform).Add<InputFieldExtended>();
-		Btn(enter.WindowContent.transform, "Paste", "Paste", enter.PasteFromClipboard);
-		Btn(enter.transform, "Enter Code Close", "Back", W(enter).Hide);
+		Btn(enter.WindowContent.transform, "Paste", "paste", enter.PasteFromClipboard);
+		Btn(enter.transform, "Enter Code Close", "back", W(enter).Hide);
 
 		var i = invite.transform;
 		invite.DisableFacebookButtonEvent = Btn(i, "Share Facebook", "Facebook", self.ShareOnFacebook).gameObject.Add<InteractableSwitcher>();
 		Btn(i, "Share Twitter", "Twitter", self.ShareOnTwitter);
-		Btn(i, "Share Email", "E-mail", self.ShareOnEmail);
+		Btn(i, "Share Email", "share_email", self.ShareOnEmail);
 		Btn(i, "Share BBM", "BBM", self.ShareOnBbm);
-		Btn(i, "Invite Close", "Back", W(invite).Hide);
+		Btn(i, "Invite Close", "back", W(invite).Hide);
 	}
 
 	static Window W(Component c) { return c.GetComponent<Window>(); }
@@ -223,7 +222,7 @@ public static partial class Scenes
 		for (int i = 1; i <= 3; i++) Btn(holder.transform, "Modal Button " + i, "");
 		var loading = Win<LoadingWindowController>(t, "Loading");
 		loading.LoadingAnimation = Ev<DummyEvent>(loading.transform, "spinner");
-		Label(loading.transform, "loading text", "Loading...");
+		Label(loading.transform, "loading text", "loading");
 	}
 
 	// ---- levels ----
@@ -238,14 +237,14 @@ public static partial class Scenes
 		CameraAndBackground(look, 5, "poi");
 		var wm = Go("Windows", ui).Add<WindowManager>();
 		var back = Win<ReturnToMainWorldWindow>(wm.transform, "Level Menu", true);
-		Btn(back.transform, "Main World", "Main world", back.ReturnToMainChapter);
+		Btn(back.transform, "Main World", "main_world", back.ReturnToMainChapter);
 		CommonWindows(wm.transform);
 		wm.initialWindow = W(back);
 		var pauseGo = Go("Pause Menu", ui);
 		var panel = pauseGo.Add<CanvasGroup>();
 		panel.alpha = 0;
 		var pause = pauseGo.Add<PauseMenuController>();
-		pause.SoundToggle = Tgl(pauseGo.transform, "Sound");
+		pause.SoundToggle = Tgl(pauseGo.transform, "Sound", "sound");
 		pause.PopUpExecuter = Seq(Go("Pause Popup", pauseGo.transform), Alpha(pauseGo, panel, 0, 1));
 		var finish = Go("Finish").Add<LevelEvent>();
 		finish.methodName = "Finished";
@@ -256,7 +255,7 @@ public static partial class Scenes
 	/// Chapter 1: start "1", "2" beside it, the goal; a Rotatable ("Rotor", turning about the
 	/// vertical) carries block "3" next to "2". Turns (quarter turns) bring "3" between "2" and the goal.
 	/// </summary>
-	static void RotatableLevel(int turns)
+	public static void RotatableLevel(int turns)
 	{
 		var finish = LevelBase(new Vector3(1, 0, 0));
 		var start = Block(null, "1", 0, 0, 0);
@@ -278,7 +277,7 @@ public static partial class Scenes
 	/// Chapter 2: start "1", a gap, the goal; a Draggable ("Slider", sliding along +z by 0..1)
 	/// carries block "2" from beside the gap into it. 2-1 also has the cassette and its tutorial.
 	/// </summary>
-	static void DraggableLevel(bool cassette)
+	public static void DraggableLevel(bool cassette)
 	{
 		var finish = LevelBase(new Vector3(1, 0, 0));
 		var start = Block(null, "1", 0, 0, 0);
@@ -315,7 +314,7 @@ public static partial class Scenes
 		tutorial.dragAttractor = Ev<DummyEvent>(tutorial.dragAttractorHolder, "drag attractor");
 	}
 
-	static void StraightLevel()
+	public static void StraightLevel()
 	{
 		var finish = LevelBase(new Vector3(1, 0, 0));
 		var start = Block(null, "1", 0, 0, 0);
@@ -324,7 +323,7 @@ public static partial class Scenes
 		Robot(start);
 	}
 
-	static void Story()
+	public static void Story()
 	{
 		Core(false);
 		CameraAndBackground(Vector3.zero, 5, "poi");

@@ -10,7 +10,7 @@ using UnityEngine.UI;
 /// frame 1: nav points into the ConnectionsGenerator, every WorldPiece, the static connections,
 /// the walkers, and the windows activated (SetActiveRecursiveUp);
 /// frame 2 (the windows' own Start has run): Init of every IInitable, the WindowManager last,
-/// Level.OnStart(), then OnInitFinished.
+/// OnInitFinished, then Level.OnStart() (which records this level as the last played).
 /// </summary>
 public class GameController : Singleton<GameController>
 {
@@ -114,10 +114,11 @@ public class GameController : Singleton<GameController>
         var initables = sceneComponents<MonoBehaviour>().OfType<IInitable>().ToList();
         initables.Where(i => !(i is WindowManager)).ForEachX(i => i.Init());
         initables.OfType<WindowManager>().ForEachX(wm => wm.Init());
-        Level.OnStart();
         initFinished = true;
         if (onInitFinished != null) onInitFinished();
         onInitFinished = null;
+        // After the subscribers: MainSceneController reads the level played before this one.
+        Level.OnStart();
     }
 
     /// <summary>Components of the scene's active roots, inactive children included.</summary>

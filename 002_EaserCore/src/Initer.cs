@@ -67,6 +67,7 @@ public static class Initer {
 		if (!iapInited) {
 			iapInited = true;
 			IAP.Init (new Products(), ProjectSettings.UseRealIaps(), ScriptableObjectSingleton<ProjectSettings>.Instance.iapDelay);
+			IapWarningScreen.ShowIfNeeded();
 		}
 	}
 }

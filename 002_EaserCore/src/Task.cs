@@ -6,8 +6,8 @@ using Object = UnityEngine.Object;
 
 /// <summary>
 /// The game's coroutine task (not System.Threading.Tasks). It runs its IEnumerator on a hidden
-/// runner object that survives scene loads, and starts at once: the first step runs inside the
-/// constructor, as StartCoroutine does. Running is true until the routine ends or is stopped.
+/// runner object that survives scene loads, and starts at once: its first step runs on the next
+/// frame. Running is true until the routine ends or is stopped.
 ///
 /// The two bools:
 /// - shouldPause (default true): the task holds still while the application is paused
@@ -84,6 +84,8 @@ public class Task
 
     IEnumerator run()
     {
+        // The first step waits for the next frame, so a task can be stored before its routine runs.
+        yield return null;
         try
         {
             while (Running)

@@ -92,6 +92,7 @@ namespace UnityEngine
             if (type == typeof(RectTransform)) return transform is RectTransform r ? r : RectTransform.Replace(transform);
             if (typeof(Transform).IsAssignableFrom(type)) return null;
             var c = (Component)Activator.CreateInstance(type, true);
+            Json.Populate(c, default, 0); // serialized fields left null start empty, as Unity's serializer makes them
             c.gameObject = this;
             comps.Add(c);
             Engine.RefreshComponent(c);
