@@ -47,6 +47,8 @@ public static class Program
 				try { Run(line); }
 				catch (Exception e) { Console.WriteLine("error: " + e.Message); }
 			}
+			// The player closes: the game gets OnApplicationQuit (a no-op when it quit itself).
+			Application.Quit();
 			PlayerPrefs.Save();
 		}
 		return 0;

@@ -130,11 +130,12 @@ public static class ExtensionMethods
     }
 
     /// <summary>
-    /// Puts five stars in the colour in place of the tag {index} (the rating asked for).
+    /// Puts the colour, as rich-text hex (#RRGGBBAA), in place of the tag {index}: the text holds
+    /// the colour tag around the words it colours.
     /// </summary>
     public static string SetTagColor(this string s, int index, Color color)
     {
-        return s.SetTag(index, "\u2605\u2605\u2605\u2605\u2605".AddTags(color));
+        return s.SetTag(index, "#" + hex(color));
     }
 
     /// <summary>
@@ -142,9 +143,14 @@ public static class ExtensionMethods
     /// </summary>
     public static string AddTags(this string s, Color color, bool bold = false)
     {
-        Func<float, string> hex = f => Mathf.RoundToInt(Mathf.Clamp01(f) * 255).ToString("X2");
-        s = "<color=#" + hex(color.r) + hex(color.g) + hex(color.b) + hex(color.a) + ">" + s + "</color>";
+        s = "<color=#" + hex(color) + ">" + s + "</color>";
         return bold ? "<b>" + s + "</b>" : s;
+    }
+
+    static string hex(Color color)
+    {
+        Func<float, string> x = f => Mathf.RoundToInt(Mathf.Clamp01(f) * 255).ToString("X2");
+        return x(color.r) + x(color.g) + x(color.b) + x(color.a);
     }
 
     /// <summary>
