@@ -7,20 +7,24 @@ using UnityEngine.UI;
 /// <summary>
 /// The start: does the host's part (resources, profile, device language, layers, the game server
 /// stand-in on loopback, scenes and prefabs), loads scene 0 and then runs typed commands from
-/// standard input, one a line: wait S, tap X Y, tapat NAME, drag NAME DX DY, click NAME,
+/// standard input, one a line: wait S, sleep S, tap X Y, tapat NAME, drag NAME DX DY, click NAME,
 /// type NAME TEXT, back, state, quit.
 /// </summary>
 public static class Program
 {
 	public static int Main(string[] args)
 	{
-		string resources = null, profile = null, lang = null;
+		string resources = null, profile = null, lang = null, serverVersion = null;
+		int serverPort = 0;
 		for (int i = 0; i + 1 < args.Length; i += 2)
 		{
 			if (args[i] == "--resources") resources = args[i + 1];
 			else if (args[i] == "--profile") profile = args[i + 1];
 			else if (args[i] == "--lang") lang = args[i + 1];
-			else { Console.Error.WriteLine("usage: Example [--resources DIR] [--profile DIR] [--lang LANGUAGE]"); return 2; }
+			else if (args[i] == "--server-version") serverVersion = args[i + 1];
+			// A game server already running on loopback (a test's), shared by several runs.
+			else if (args[i] == "--server") serverPort = int.Parse(args[i + 1]);
+			else { Console.Error.WriteLine("usage: Example [--resources DIR] [--profile DIR] [--lang LANGUAGE] [--server-version V] [--server PORT]"); return 2; }
 		}
 		resources = Path.GetFullPath(resources ?? FindResources());
 		profile = Path.GetFullPath(profile ?? Path.Combine(Path.GetTempPath(), "example-profile"));
@@ -30,10 +34,12 @@ public static class Program
 		if (lang != null) EngineHost.SystemLanguage = (SystemLanguage) Enum.Parse(typeof(SystemLanguage), lang, true);
 		EngineHost.LoadLayers(Path.Combine(resources, "..", "ProjectSettings", "TagManager.txt"));
 
-		using (var server = GameServer.Server.Start())
+		using (var server = serverPort == 0 ? GameServer.Server.Start() : null)
 		{
-			EngineHost.MapHost("www.game-server.example", server.Port);
-			EngineHost.MapHost("www.google.com", server.Port);
+			if (server != null) serverPort = server.Port;
+			if (server != null && serverVersion != null) server.LatestVersion = serverVersion;
+			EngineHost.MapHost("www.game-server.example", serverPort);
+			EngineHost.MapHost("www.google.com", serverPort);
 			Scenes.RegisterAll();
 			Application.LoadLevel(0);
 			EngineHost.Run(1);
@@ -72,6 +78,8 @@ public static class Program
 		switch (w[0])
 		{
 			case "wait": EngineHost.Run(F(rest)); return;
+			// Wall-clock time with no frames: lets a reply from a server in another process arrive.
+			case "sleep": System.Threading.Thread.Sleep((int) (F(rest) * 1000)); return;
 			case "tap": var xy = rest.Split(' '); Tap(new Vector3(F(xy[0]), F(xy[1]))); break;
 			case "tapat": Tap(ScreenPoint(rest)); break;
 			case "drag": Drag(rest); break;
@@ -173,10 +181,46 @@ public static class Program
 		if (win)
 			foreach (var t in win.GetComponentsInChildren<Text>())
 				if (!string.IsNullOrEmpty(t.text)) Console.WriteLine("label: " + t.text.Replace("\n", "\\n"));
+		if (win)
+			foreach (var i in win.GetComponentsInChildren<Image>())
+				if (i.sprite) Console.WriteLine("image: " + i.name + " " + i.sprite.name);
+		foreach (var t in UnityEngine.Object.FindObjectsOfType<Toggle>())
+			if (t.isActiveAndEnabled) Console.WriteLine("toggle: " + t.name + " " + (t.isOn ? "on" : "off"));
 		foreach (var st in UnityEngine.Object.FindObjectsOfType<StoryTeller>())
 			Console.WriteLine("story: " + st.textGo.GetComponent<Text>().text.Replace("\n", "\\n"));
 		if (GameController.HasInstance())
 			foreach (var walker in GameController.Instance.Walkers)
 				Console.WriteLine("walker: " + walker.name + " at " + (walker.currPoint ? walker.currPoint.name : "none"));
+		World();
 	}
+
+	/// <summary>
+	/// `world:` each Movable's value, the open doors of the main world, the tap markers' places;
+	/// `camera:` the main camera's place and size, the background's sprite and colour.
+	/// </summary>
+	static void World()
+	{
+		var facts = UnityEngine.Object.FindObjectsOfType<Movable>().Select(m => m.name + " " + F(m.Value) + (m is Rotatable ? " turned " + F(((Rotatable) m).GetAngleZ()) : "")).ToList();
+		var msc = UnityEngine.Object.FindObjectOfType<MainSceneController>();
+		if (msc) facts.Add("doors open " + string.Join(" ", Enumerable.Range(1, msc.doors.Count - 1).Where(i => msc.doors[i].Completed)));
+		var ti = UnityEngine.Object.FindObjectOfType<TapIndication>();
+		if (ti) facts.AddRange(new[] { ti.TapInner, ti.TapUnreachable }.Select(e => e.name + " at " + V(e.transform.position)));
+		foreach (var st in UnityEngine.Object.FindObjectsOfType<StoryTeller>())
+			facts.Add("characters " + string.Join(" ", new[] { st.robotHolder, st.cassetteHolder, st.bytePeopleHolder, st.byteDeadHolder }.Where(h => h.activeSelf).Select(h => h.name)));
+		foreach (var ct in UnityEngine.Object.FindObjectsOfType<CassetteTutorialController>())
+			facts.Add("tutorial move " + ct.currIndex + (ct.dragAttractor.Completed ? " hint " + V(ct.dragAttractorHolder.forward) : " no hint"));
+		Console.WriteLine("world: " + string.Join("; ", facts));
+		var cam = Camera.main;
+		var bg = GameObject.Find("bg");
+		var img = bg ? bg.GetComponent<Image>() : null;
+		if (cam) Console.WriteLine("camera: " + V(cam.transform.position) + " size " + F(cam.orthographicSize)
+			+ (img ? " bg " + (img.sprite ? img.sprite.name : "none") + " " + img.color : ""));
+	}
+
+	static string V(Vector3 v)
+	{
+		return string.Join(" ", new[] { v.x, v.y, v.z }.Select(F));
+	}
+
+	static string F(float f) { return Mathf.Round(f * 100) / 100 + 0f == 0 ? "0" : (Mathf.Round(f * 100) / 100).ToString(System.Globalization.CultureInfo.InvariantCulture); }
 }

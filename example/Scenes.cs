@@ -55,6 +55,12 @@ public static partial class Scenes
 		var ui = Core(true);
 		var cam = CameraAndBackground(new Vector3(2, 0, 0.5f), 5, "poi 0 max fov", "poi 1", "poi 2");
 		Set(cam.gameObject.Add<CameraAnimator>(), "points", new Transform[0]);
+		// From chapter 2 on the main world takes the colours of dusk.
+		var bgs = roots.Find(r => r.name == "bg holder").GetComponent<BackgroundSetuper>();
+		var dusk = ScriptableObject.CreateInstance<LevelColors>();
+		dusk.bgColor = new Color(0.4f, 0.5f, 0.8f, 1);
+		bgs.colors = new[] { bgs.colors[0], dusk };
+		bgs.onChapters = new[] { 0, 2 };
 		MainWindows(ui);
 		var msc = Go("Main Scene Controller").Add<MainSceneController>();
 		var hall = new NavPoint[5];
@@ -70,6 +76,7 @@ public static partial class Scenes
 			plate.attractor = Ev<DummyEvent>(plate.transform, "attractor");
 		}
 		Robot(hall[0]);
+		Go("Version Checker").Add<VersionChecker>();
 	}
 
 	/// <summary>
@@ -92,6 +99,8 @@ public static partial class Scenes
 		var np = ButtonBlock(null, "door " + i, 0, 0, 0, new ScriptableEvent[] { enter }, door);
 		var bp = door.GetComponent<WorldPiece>();
 		var threshold = new[] { Side(np, Vector3.back), Side(hall, Vector3.forward) };
+		// Neighbouring doors touch: no way leads from one door into the next.
+		Side(np, Vector3.left).Walkable = Side(np, Vector3.right).Walkable = false;
 		Set(bp, "StepOnFilter", new[] { threshold[0] });
 		Set(bp, "ReserveEvents", new ScriptableEvent[] { walkOutSeq });
 		Set(bp, "ReserveFilter", new NavBoundary[] { null });
@@ -133,14 +142,14 @@ public static partial class Scenes
 		menu.DisableFullVersionButtonEvent = fullButton.gameObject.Add<InteractableSwitcher>();
 		menu.EnterFriendsCodeHolder = Go("Enter Code Holder", m).Add<CanvasGroup>();
 		menu.EnterFriendsCodeButtonLabel = Btn(menu.EnterFriendsCodeHolder.transform, "Enter Code Button", "enter_code",
-			() => wm.UpdateUserStateAndOpen(W(enter))).GetComponentInChildren<Text>();
+			() => wm.UpdateUserStateAndOpen(W(enter))).GetComponentInChildren<Text>(true);
 		Btn(m, "Invite Friends Button", "get_keys", () => wm.UpdateUserStateAndOpen(W(self)));
 		Btn(m, "Feedback Button", "feedback", W(feedback).Open);
 		var ach = Btn(m, "Achievements", "achievements", menu.Achievements);
 		menu.AchievementButtons = new[] { ach.gameObject.Add<PlatformSpecificObject>() };
-		Btn(m, "YouTube", "YouTube", menu.YoutubeChannel);
-		Btn(m, "Twitter", "Twitter", menu.Twitter);
-		Btn(m, "Facebook", "Facebook", menu.FacebookGroup);
+		Track(Btn(m, "YouTube", "YouTube", menu.YoutubeChannel), AnalyticsCategory.Social);
+		Track(Btn(m, "Twitter", "Twitter", menu.Twitter), AnalyticsCategory.Social);
+		Track(Btn(m, "Facebook", "Facebook", menu.FacebookGroup), AnalyticsCategory.Social);
 		Btn(m, "Quit", "quit", menu.QuitTheGame);
 
 		var s = settings.transform;
@@ -178,19 +187,19 @@ public static partial class Scenes
 
 		rate.WeHopeLabel = Label(rate.transform, "we hope", "");
 		rate.color = new Color(1, 0.8f, 0, 1);
-		Btn(rate.transform, "Rate", "rate", rate.Rate);
-		Btn(rate.transform, "Later", "later", W(rate).Hide);
+		Track(Btn(rate.transform, "Rate", "rate", rate.Rate), AnalyticsCategory.RateUs);
+		Track(Btn(rate.transform, "Later", "later", W(rate).Hide), AnalyticsCategory.RateUs);
 
 		feedback.FeedbackInputField = Go("Feedback Input", feedback.transform).Add<InputField>();
 		feedback.SendFeedbackButton = Btn(feedback.transform, "Send Feedback", "send");
 		Btn(feedback.transform, "Feedback Close", "back", W(feedback).Hide);
 
 		self.LockIndicator = Go("lock", self.transform).Add<Image>();
-		self.LockImages = new LockImages();
+		self.LockImages = new LockImages { Locked = new Sprite { name = "locked" }, Unlocked = new Sprite { name = "unlocked" } };
 		self.SelfReferalCode = Label(self.transform, "self code", "");
 		self.InfoLabel = Label(self.transform, "info", "");
 		Btn(self.transform, "Copy Code", "copy", self.CopyToClipBoard);
-		Btn(self.transform, "Share", "share", W(invite).Open);
+		Btn(self.transform, "Share", "share", W(invite).ReplaceActiveWindow);
 		Btn(self.transform, "Self Code Close", "back", W(self).Hide);
 
 		var loading = Go("code loading", enter.transform);
@@ -210,6 +219,9 @@ public static partial class Scenes
 	}
 
 	static Window W(Component c) { return c.GetComponent<Window>(); }
+
+	/// <summary>The button's presses reported to analytics under the category.</summary>
+	static void Track(Button b, AnalyticsCategory category) { b.gameObject.Add<ButtonPressTracker>().analyticsCategory = category; }
 
 	/// <summary>The modal message and the loading window, in every scene with windows.</summary>
 	static void CommonWindows(Transform t)
@@ -266,9 +278,18 @@ public static partial class Scenes
 		var arm = Go("Arm", rotor.transform);
 		arm.transform.localRotation = Quaternion.Euler(90, 0, 0);
 		Block(arm.transform, "3", 0, 0, 1);
-		rotor.Add<Rotatable>();
+		var cog = Go("Cog", pivot.transform, 0, 0, -1.2f).Add<Rotatable>();
+		cog.multiplier = -1;
+		rotor.Add<Rotatable>().subscribers.Add(cog);
 		rotor.Add<MovableInputHandler>();
-		if (turns == 1) ButtonBlock(null, "goal", 3, 0, 0, new ScriptableEvent[] { finish });
+		if (turns == 1)
+		{
+			ButtonBlock(null, "goal", 3, 0, 0, new ScriptableEvent[] { finish });
+			// An optical illusion: "4" floats two units toward the camera from the spot in front of
+			// "2", so the two meet on screen only (a visual link).
+			var p = new Vector3(1, 0, -1) + Quaternion.Euler(30, 45, 0) * Vector3.back * 2;
+			Block(null, "4", p.x, p.y, p.z);
+		}
 		else ButtonBlock(null, "goal", 1, 0, -2, new ScriptableEvent[] { finish });
 		Robot(start);
 	}
@@ -307,6 +328,7 @@ public static partial class Scenes
 		go.transform.position = first.transform.position;
 		var cassette = go.Add<Cassette>();
 		cassette.model = Go("model", go.transform).transform;
+		cassette.animator = cassette.model.gameObject.Add<Animator>();
 		Block(go.transform, "cassette", 0, 0.5f, 0);
 		go.Add<FriendInputHandler>();
 		var tutorial = go.Add<CassetteTutorialController>();

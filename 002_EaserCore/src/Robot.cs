@@ -80,9 +80,16 @@ public class Robot : Walker
 
     /// <summary>
     /// Walks to the nav point of target (WalkCommand); it goes on while input is off, as the
-    /// robot commands itself through its own lock until it arrives or stops.
+    /// robot commands itself through its own lock until it arrives or stops. The walk starts on
+    /// the next frame: a point's reserve events (a door's walk-out) call this while the robot is
+    /// still being put on that point, so its path starts from there.
     /// </summary>
     public void WalkTo(Transform target)
+    {
+        Task.WaitForNumOfFrames(1, () => { if (this && target) walkTo(target); });
+    }
+
+    void walkTo(Transform target)
     {
         var goal = target.GetComponentInChildren<NavPoint>();
         var found = goal ? findPath(goal) : null;

@@ -21,11 +21,11 @@ namespace UnityEngine
         public static void RegisterScene(string name, Action build) => SceneLoader.scenes.Add((name, build));
         public static void RegisterPrefab(string resourcePath, Func<GameObject> build) => Resources.prefabs[resourcePath] = build;
         public static void MapHost(string host, int port) => WWW.hostMap[host.ToLowerInvariant()] = port;
-        public static void Step() => Engine.Step();
+        public static void Step() { WWW.AwaitInFlight(); Engine.Step(); }
         public static void Run(float seconds)
         {
             int frames = Mathf.RoundToInt(seconds / FrameTime);
-            for (int i = 0; i < frames && !QuitRequested; i++) Engine.Step();
+            for (int i = 0; i < frames && !QuitRequested; i++) Step();
         }
         public static void SetMouse(Vector3 screenPos, bool pressed) { Input.hostMouse = screenPos; Input.hostButtons[0] = pressed; }
         public static void SetKey(KeyCode key, bool pressed) { if (pressed) Input.hostKeys.Add(key); else Input.hostKeys.Remove(key); }

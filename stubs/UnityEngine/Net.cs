@@ -31,7 +31,7 @@ namespace UnityEngine
                 req.Content.Headers.TryAddWithoutValidation("Content-Type", ct);
             }
             if (reqHeaders != null) foreach (var h in reqHeaders) if (!h.Key.Equals("Content-Type", StringComparison.OrdinalIgnoreCase)) req.Headers.TryAddWithoutValidation(h.Key, h.Value);
-            System.Threading.Tasks.Task.Run(async () =>
+            lock (inFlight) inFlight.Add(System.Threading.Tasks.Task.Run(async () =>
             {
                 try
                 {
@@ -44,7 +44,15 @@ namespace UnityEngine
                 }
                 catch (Exception e) { err = e.InnerException?.Message ?? e.Message; }
                 finally { done = true; }
-            });
+            }));
+        }
+        // A loopback reply takes less than a frame: each frame first waits (5 s at most) for the requests in flight.
+        static readonly List<System.Threading.Tasks.Task> inFlight = new List<System.Threading.Tasks.Task>();
+        internal static void AwaitInFlight()
+        {
+            System.Threading.Tasks.Task[] all;
+            lock (inFlight) { all = inFlight.ToArray(); inFlight.Clear(); }
+            System.Threading.Tasks.Task.WaitAll(all, 5000);
         }
         // Loopback passes; a mapped host goes to 127.0.0.1:port as plain http; anything else is refused before sending.
         static Uri Route(string url)

@@ -19,7 +19,7 @@ namespace Game.Tests
 		}
 
 		/// <summary>Runs the commands (one a line) and returns everything the program printed.</summary>
-		public static string Run(string commands, string profile = null, string lang = "English")
+		public static string Run(string commands, string profile = null, string lang = "English", params string[] args)
 		{
 			var psi = new ProcessStartInfo("dotnet")
 			{
@@ -27,7 +27,7 @@ namespace Game.Tests
 				UseShellExecute = false,
 			};
 			foreach (var a in new[] { Path.Combine(AppContext.BaseDirectory, "Example.dll"),
-				"--profile", profile ?? NewProfile(), "--lang", lang })
+				"--profile", profile ?? NewProfile(), "--lang", lang }.Concat(args))
 				psi.ArgumentList.Add(a);
 			using (var p = Process.Start(psi))
 			{
