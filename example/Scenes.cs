@@ -64,12 +64,24 @@ public static partial class Scenes
 		MainWindows(ui);
 		var msc = Go("Main Scene Controller").Add<MainSceneController>();
 		var hall = new NavPoint[5];
-		for (int i = 0; i < hall.Length; i++) hall[i] = Block(null, "hall " + i, i, 0, 0);
+		// The end of the hall shows the next point of interest, once door 2 is open.
+		roots.Find(r => r.name == "poi 2").transform.position += new Vector3(2, 0, 0);
+		var tour = Go("Camera Tour");
+		var doorOpen = tour.Add<Condition>();
+		var wait = Ev<WaitForCondition>(tour.transform, "wait door 2");
+		wait.condition = doorOpen;
+		var timer = Ev<Timer>(tour.transform, "camera delay");
+		timer.delay = 0.5f;
+		var next = Ev<CameraNextPoint>(tour.transform, "next point");
+		var tourSeq = Seq(tour, wait, timer, next);
+		for (int i = 0; i < hall.Length; i++)
+			hall[i] = i < 4 ? Block(null, "hall " + i, i, 0, 0) : ButtonBlock(null, "hall " + i, i, 0, 0, new ScriptableEvent[] { tourSeq });
 		msc.initialPoint = hall[0].Root;
 		msc.doors = new List<EventSequence> { null };
 		for (int i = 1; i < hall.Length; i++)
 		{
 			msc.doors.Add(Door(i, msc, hall[i]));
+			if (i == 2) doorOpen.conditionals = new MonoBehaviour[] { msc.doors[2] };
 			var plate = Go("Plate " + i, null, i, 0.6f, 2).Add<ChapterPlate>();
 			plate.chapterindex = i;
 			plate.numberMF = plate.gameObject.Add<MeshFilter>();

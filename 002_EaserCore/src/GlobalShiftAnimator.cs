@@ -26,7 +26,7 @@ public abstract class GlobalShiftAnimator<PointSource> : TransformChangerAnimato
   }
 
   /// <summary>
-  /// Once set, the override is never cleared, so every execution restarts from that index.
+  /// Used by the next execution only; later ones go on from there.
   /// </summary>
   private int overridenIndex = -1;
   protected sealed override bool PrepareExecution()
@@ -36,6 +36,7 @@ public abstract class GlobalShiftAnimator<PointSource> : TransformChangerAnimato
       if (overridenIndex>=0)
       {
         currPointIndex = overridenIndex;
+        overridenIndex = -1;
       }
       // Running past the last point logs an error and wraps to 0.
       if (currPointIndex >= points.Length)

@@ -137,17 +137,25 @@ namespace Game.Tests
 			Assert.Equal("np c2", Play.Last(o, "walker: Cassette at "));
 		}
 
+		// The end of the hall runs a sequence: wait for the condition (door 2 open), a timer, then
+		// the camera's next point of interest.
+		const string HallEnd = "tapat np hall 4\nwait 5\nstate\n";
+
 		[Fact]
-		public void CameraFramesEachSceneWithItsBackgroundAndColours()
+		public void CameraFramesEachSceneMovesBetweenPointsAndTakesBackgroundsAndColours()
 		{
-			var o = Play.Run(Start + "state\nclick Main World\nwait 1\nclick Yes\nwait 4\nstate\n");
+			var o = Play.Run(Start + "state\nclick Main World\nwait 1\nclick Yes\nwait 4\nstate\n" + HallEnd);
 			var cams = Play.Lines(o, "camera: ");
 			Assert.Equal("-23.49 20 -24.49 size 5 bg chapter1 RGBA(1.000, 1.000, 1.000, 1.000)", cams[0]);
 			Assert.Equal("-22.49 20 -23.99 size 5 bg none RGBA(1.000, 1.000, 1.000, 1.000)", cams[1]);
-			// With chapter 2 opened the main world takes its dusk colours; 2-1 its own background.
-			o = Play.Run(Chapter1 + "wait 5\nstate\n" + IntoDoor2 + "state\n");
+			Assert.Equal(cams[1], cams[2]);
+			// With chapter 2 opened the main world takes its dusk colours and the hall's end shows the
+			// next point; 2-1 has its own background.
+			o = Play.Run(Chapter1 + "wait 5\nstate\nwait 6\nclick Later\nwait 1\n" + HallEnd
+				+ "tapat np hall 2\nwait 3\ntapat np door 2\nwait 6\nstate\n");
 			cams = Play.Lines(o, "camera: ");
-			Assert.EndsWith("bg none RGBA(0.400, 0.500, 0.800, 1.000)", cams[cams.Length - 2]);
+			Assert.Equal("-22.49 20 -23.99 size 5 bg none RGBA(0.400, 0.500, 0.800, 1.000)", cams[cams.Length - 3]);
+			Assert.StartsWith("-20.49 20 -23.99 size 5", cams[cams.Length - 2]);
 			Assert.Contains("bg chapter2", cams.Last());
 		}
 	}
