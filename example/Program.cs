@@ -7,7 +7,7 @@ using UnityEngine.UI;
 /// <summary>
 /// The start: does the host's part (resources, profile, device language, layers, the game server
 /// stand-in on loopback, scenes and prefabs), loads scene 0 and then runs typed commands from
-/// standard input, one a line: wait S, sleep S, tap X Y, tapat NAME, drag NAME DX DY, click NAME,
+/// standard input, one a line: wait S, tap X Y, tapat NAME, drag NAME DX DY, click NAME,
 /// type NAME TEXT, back, state, quit.
 /// </summary>
 public static class Program
@@ -78,8 +78,6 @@ public static class Program
 		switch (w[0])
 		{
 			case "wait": EngineHost.Run(F(rest)); return;
-			// Wall-clock time with no frames: lets a reply from a server in another process arrive.
-			case "sleep": System.Threading.Thread.Sleep((int) (F(rest) * 1000)); return;
 			case "tap": var xy = rest.Split(' '); Tap(new Vector3(F(xy[0]), F(xy[1]))); break;
 			case "tapat": Tap(ScreenPoint(rest)); break;
 			case "drag": Drag(rest); break;

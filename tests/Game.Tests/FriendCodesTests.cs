@@ -12,11 +12,11 @@ namespace Game.Tests
 	/// <summary>
 	/// Friend codes: registration, the own code and its keys, sharing, a friend's code typed or
 	/// pasted, keys opening the gated chapter. The server runs in the test so that several runs
-	/// (players) share it; `sleep` lets its replies arrive between frames.
+	/// (players) share it.
 	/// </summary>
 	public class FriendCodesTests
 	{
-		const string Net = "sleep 0.5\nwait 1\n";
+		const string Net = "wait 1\n";
 		// Registration is sent 5 s after start; the first tap dismisses the IAP warning.
 		const string Start = "wait 6\n" + Net + "tap 5 5\nwait 2\n";
 		// The rate-us window, shown once in the main world after some play, is put off.
