@@ -220,5 +220,6 @@ public static class Program
 		return string.Join(" ", new[] { v.x, v.y, v.z }.Select(F));
 	}
 
-	static string F(float f) { return Mathf.Round(f * 100) / 100 + 0f == 0 ? "0" : (Mathf.Round(f * 100) / 100).ToString(System.Globalization.CultureInfo.InvariantCulture); }
+	// + 0f turns -0 into 0.
+	static string F(float f) { return (Mathf.Round(f * 100) / 100 + 0f).ToString(System.Globalization.CultureInfo.InvariantCulture); }
 }

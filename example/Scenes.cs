@@ -53,8 +53,7 @@ public static partial class Scenes
 	public static void MainWorld()
 	{
 		var ui = Core(true);
-		var cam = CameraAndBackground(new Vector3(2, 0, 0.5f), 5, "poi 0 max fov", "poi 1", "poi 2");
-		Set(cam.gameObject.Add<CameraAnimator>(), "points", new Transform[0]);
+		CameraAndBackground(new Vector3(2, 0, 0.5f), 5, "poi 0 max fov", "poi 1", "poi 2");
 		// From chapter 2 on the main world takes the colours of dusk.
 		var bgs = roots.Find(r => r.name == "bg holder").GetComponent<BackgroundSetuper>();
 		var dusk = ScriptableObject.CreateInstance<LevelColors>();

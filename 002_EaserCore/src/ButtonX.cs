@@ -7,5 +7,5 @@ public class ButtonX : Button
 {
 	public Text label { get { return GetComponentInChildren<Text>(true); } }
 
-	public new Image image { get { return GetComponent<Image>(); } }
+	public Image image { get { return GetComponent<Image>(); } }
 }
