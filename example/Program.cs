@@ -154,7 +154,7 @@ public static class Program
 	static void Type(string args)
 	{
 		var field = UnityEngine.Object.FindObjectsOfType<InputField>()
-			.Where(f => args.StartsWith(f.name + " ") || args == f.name)
+			.Where(f => f.isActiveAndEnabled && f.IsInteractable() && (args.StartsWith(f.name + " ") || args == f.name))
 			.OrderByDescending(f => f.name.Length).FirstOrDefault();
 		if (!field) throw new ArgumentException("no input field in: " + args);
 		var text = args.Substring(field.name.Length).Trim();

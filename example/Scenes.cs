@@ -186,6 +186,7 @@ public static partial class Scenes
 		credits.ScrollAnimator = scroll.Add<FieldAnimatorFloat>();
 		credits.ScrollAnimator.target = credits.ScrollRect;
 		credits.ScrollAnimator.fieldName = "verticalNormalizedPosition";
+		credits.ScrollAnimator.pingPong = false;
 		credits.CreditsText = Label(scroll.transform, "credits", "A game by a small studio.");
 		credits.highlighColor = new Color(1, 0.8f, 0, 1);
 		Btn(credits.transform, "Credits Close", "back", W(credits).Hide);

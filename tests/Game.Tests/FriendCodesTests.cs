@@ -85,7 +85,7 @@ namespace Game.Tests
 			var o = Run(server.Port, a, Start + "click Later\n" + Door3);
 			Assert.Equal("Get Full Version", Play.Last(o, "window: "));
 			o = Run(server.Port, b, Start + Chapter1 + EnterCode + "type Code Input " + code + "\n" + Net + "wait 1\nstate\nclick OK\nstate\n");
-			Assert.Contains("label: When you finish chapter 2, your friend gets a key too!", o);
+			Assert.Contains("label: When you reach chapter 2, your friend gets a key too!", o);
 			Assert.Contains("label: Code accepted: " + code, o);
 			o = Run(server.Port, a, Start + "click Later\nstate\nclick OK\n" + SelfCode + "click Self Code Close\nclick Main Menu Close\n" + Door3);
 			Assert.Contains("label: You have 1 keys! Chapters up to 3 are open.", o);

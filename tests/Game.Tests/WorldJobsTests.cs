@@ -138,8 +138,8 @@ namespace Game.Tests
 		}
 
 		// The end of the hall runs a sequence: wait for the condition (door 2 open), a timer, then
-		// the camera's next point of interest.
-		const string HallEnd = "tapat np hall 4\nwait 5\nstate\n";
+		// the camera's next point of interest; 0.4 s in, the timer still holds the camera.
+		const string HallEnd = "tapat np hall 4\nwait 0.4\nstate\nwait 5\nstate\n";
 
 		[Fact]
 		public void CameraFramesEachSceneMovesBetweenPointsAndTakesBackgroundsAndColours()
