@@ -9,7 +9,7 @@ public class ButtonPressTracker : MonoBehaviour
 {
 	public AnalyticsCategory analyticsCategory;
 
-	public void OnEnable()
+	public void Awake()
 	{
 		var button = GetComponent<Button>();
 		if (!button)

@@ -46,8 +46,8 @@ public class CassetteTutorialController : MonoBehaviour {
                             currIndex += 1;
                         }else{
                             // Any move that does not match the expected one steps the hint index
-                            // back by one.
-                            currIndex -= 1;
+                            // back by one, to no less than the first move.
+                            currIndex = Mathf.Max(0, currIndex - 1);
                         }
                         showTutor();
                     }

@@ -37,7 +37,7 @@ public class Chapter {
 		for (var i = 0; i < levels.Count; i++) {
 			Level l = levels[i];
 			if (l == null) {
-				l = new Level();
+				l = levels[i] = new Level();
 			}
 			l.chapter = this;
 			l.PopulateAdditionalFields();

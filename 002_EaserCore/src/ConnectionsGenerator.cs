@@ -153,7 +153,7 @@ public class ConnectionsGenerator
         if (navBoundariesPredic(boundary))
         {
             var searchIn = allNavPoints.Where(np => np != boundary.ParentNavPoint).SelectMany(np => np.Boundaries)
-                .Where(navBoundariesPredic);
+                .Where(nb => nb && navBoundariesPredic(nb));
             foreach (var other in searchIn)
             {
                 float dist = Math3d.CalcNormalizedViewportDistance(boundary.Position, other.Position);
@@ -191,7 +191,7 @@ public class ConnectionsGenerator
                         var other = navPoint.Boundaries[j];
                         // The offset is projected onto the view plane, so boundaries far apart in
                         // depth still link when they line up on screen. Several links may result.
-                        if ((Math3d.ProjectVectorOnPlane(cam.transform.forward, boundary.Position - other.Position)).sqrMagnitude < Const.connectionMarginSqr &&
+                        if (other && (Math3d.ProjectVectorOnPlane(cam.transform.forward, boundary.Position - other.Position)).sqrMagnitude < Const.connectionMarginSqr &&
                             NavPoint.CheckCompatibility(boundary, other, ref angle, false))
                         {
                             Link.Create(boundary, other, false, true, angle);

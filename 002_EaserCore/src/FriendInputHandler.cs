@@ -31,7 +31,7 @@ public class FriendInputHandler : InputHandler
 
 		// Movement along the drag axis under 0.001 is ignored.
 		float delta = Vector3.Dot(panGesture.WorldTransformCenter - lastPosition, drag);
-		if (Math.Abs(delta) > 0.001f)
+		if (Math.Abs(delta) > 0.001f && CamScale != 0)
 		{
 			// The drag-axis movement, rescaled by CamScale, is applied along camera forward and
 			// taken out of the delta passed on.

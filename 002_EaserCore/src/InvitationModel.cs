@@ -276,6 +276,9 @@ public static class InvitationModel {
 					return true;
 				}
 				else {
+					if (CurrentUserState == null) {
+						CurrentUserStateSaver.SetValueAndSave(us);
+					}
 					CurrentUserState.errorCode = us.errorCode;
 					return true;
 				}

@@ -235,7 +235,7 @@ public static class Loc
 
     static bool isArabic(string langCode)
     {
-        return arabicLangs.Contains(twoFirstLetters(langCode));
+        return arabicLangs.Contains(langCode) || arabicLangs.Contains(twoFirstLetters(langCode));
     }
 
     public static bool IsChinese(string langCode)

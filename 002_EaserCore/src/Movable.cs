@@ -236,7 +236,7 @@ public class ValueDamper
             {
                 // Bounces between the bounds: with Min 0 and Max 2, value 2.5 maps to 1.5 and 3
                 // maps to 1.
-                return Min + Mathf.PingPong(value + Min, Mathf.Abs(Min - Max));
+                return Min + Mathf.PingPong(value - Min, Mathf.Abs(Min - Max));
             }
             else
             {

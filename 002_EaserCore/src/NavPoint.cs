@@ -90,10 +90,10 @@ public class NavPoint : MonoBehaviour, IMonoBehaviour, IWalkEventsReceiver, INav
     /// </summary>
     public void BreakConnections()
     {
-        // Unlike Init, this loop does not skip null entries in Boundaries.
+        // Like Init, this loop skips null entries in Boundaries.
         for (int i = 0; i < Boundaries.Length; i++)
         {
-            Boundaries[i].Clear();
+            if (Boundaries[i]) Boundaries[i].Clear();
         }
 
     }
@@ -267,6 +267,7 @@ public class NavPoint : MonoBehaviour, IMonoBehaviour, IWalkEventsReceiver, INav
 
         foreach (var boundary in Boundaries)
         {
+            if (!boundary) continue;
             foreach (var link in boundary.links)
             {
                 var otherBoundary = link.GetOtherBoundary(boundary);
@@ -294,7 +295,7 @@ public class NavPoint : MonoBehaviour, IMonoBehaviour, IWalkEventsReceiver, INav
     {
         for (int i = 0; i < Boundaries.Length; i++)
         {
-            if (Boundaries[i].Visible())
+            if (Boundaries[i] && Boundaries[i].Visible())
             {
                 // Stops at the first visible boundary, so the remaining boundaries keep their old
                 // visibility cache.
@@ -314,7 +315,7 @@ public class NavPoint : MonoBehaviour, IMonoBehaviour, IWalkEventsReceiver, INav
             {
                 for (int i = 0; i < Boundaries.Length; i++)
                 {
-                    Boundaries[i].Walkable = !value;
+                    if (Boundaries[i]) Boundaries[i].Walkable = !value;
                 }
             }
 

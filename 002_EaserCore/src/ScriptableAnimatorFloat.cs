@@ -6,7 +6,8 @@ public class ScriptableAnimatorFloat : ScriptableAnimator<float> {
 	}
 	
 	/// <summary>
-	/// Fills whichever end is zero, checking the start first. When both are nonzero it only logs.
+	/// While StartValue is zero (as on a new animator) it sets DestValue, so each call moves the
+	/// destination; else a zero DestValue makes it set StartValue. When both are nonzero it only logs.
 	/// </summary>
 	public void SetDestValue(float value) {
 	    if (StartValue == 0) {

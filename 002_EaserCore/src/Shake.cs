@@ -31,6 +31,8 @@ public class Shake : ScriptableEvent {
 	/// </summary>
 	protected override bool InstantExecution(object parameter) {
 		if (Completed) {
+			// A restore cut short puts the object back at rest first, so shaking starts from there.
+			if (restoreTask.IsRunning()) transform.localPosition = initialPos;
 			restoreTask.StopIfRunning();
 			transformationTask = new Task(shake());
 		} else {

@@ -166,7 +166,7 @@ public abstract partial class Walker : MonoBehaviour
         transform.parent = point.Root;
 
         if (saveRotation)
-            transform.rotation.SetLookRotation(transform.forward, point.Normal); // save up vector
+            transform.rotation = Quaternion.LookRotation(transform.forward, point.Normal); // save up vector
         else
             transform.localRotation = Quaternion.identity;
     }

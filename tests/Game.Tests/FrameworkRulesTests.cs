@@ -9,8 +9,8 @@ using Xunit;
 namespace Game.Tests
 {
 	/// <summary>
-	/// Rules of the game's framework that the jobs rest on, run in this process on the engine
-	/// stand-in (one class, so its tests never run at the same time).
+	/// Rules of the game's framework and world parts that the jobs rest on, run in this process on
+	/// the engine stand-in (one class, so its tests never run at the same time).
 	/// </summary>
 	public class FrameworkRulesTests
 	{
@@ -94,6 +94,36 @@ namespace Game.Tests
 			Assert.True(plainTask.IsRunning());
 			Assert.True(plain[0] > scene[0] + 3);
 			plainTask.Stop();
+		}
+
+		[Fact]
+		public void ACyclicPieceBoundedAboveZeroTurnsWithinItsBounds()
+		{
+			// Bounds one to three: a value at the lower bound stands there (a quarter turn).
+			var rotor = new GameObject("rotor").AddComponent<Rotatable>();
+			rotor.min = 1;
+			rotor.max = 3;
+			rotor.cyclic = true;
+			EngineHost.Step();
+			rotor.AddDampedDelta(1);
+			Assert.Equal(90, rotor.GetAngleZ(), 2);
+		}
+
+		[Fact]
+		public void AWalkerPlacedOnAWallStandsOnItAndAnEmptyBoundarySlotIsSkipped()
+		{
+			var wall = new GameObject("wall");
+			wall.transform.parent = new GameObject("block").transform;
+			var np = new GameObject("np").AddComponent<NavPoint>();
+			np.transform.parent = wall.transform;
+			np.transform.rotation = Quaternion.Euler(0, 0, -90);
+			np.Boundaries = new NavBoundary[1];
+			np.InvisiblePoint = true;
+			Assert.Empty(np.GetSiblings(null, true));
+			np.BreakConnections();
+			var robot = new GameObject("robot").AddComponent<Robot>();
+			robot.SetToPointPosition(np, true);
+			Assert.True(Vector3.Angle(robot.transform.up, np.Normal) < 0.1f);
 		}
 
 		static T Event<T>(string name) where T : ScriptableEvent

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
@@ -91,6 +92,23 @@ namespace Game.Tests
 			Assert.Contains("label: You have 1 keys! Chapters up to 3 are open.", o);
 			Assert.Equal(1, Locks(o, "unlocked"));
 			Assert.Equal("3-1", Play.Last(o, "scene: "));
+		}
+
+		/// <summary>
+		/// A first run whose device id the server already holds (the profile was copied before its
+		/// first registration): the duplicate is answered with an error, and a new id is registered.
+		/// </summary>
+		[Fact]
+		public void ADuplicateDeviceIdIsReplacedAndRegistered()
+		{
+			using var server = GameServer.Server.Start();
+			string a = Play.NewProfile(), b = Play.NewProfile();
+			Run(server.Port, a, "wait 1\n");
+			File.Copy(Path.Combine(a, "playerprefs.txt"), Path.Combine(b, "playerprefs.txt"));
+			Run(server.Port, a, Start);
+			var o = Run(server.Port, b, Start + "wait 10\n" + Net + ToMain + SelfCode);
+			Assert.Contains("Guid already exist, repeating registration...", o);
+			Assert.Matches("^[A-Z0-9]{6}$", Code(o));
 		}
 
 		/// <summary>

@@ -1,3 +1,4 @@
+using System.Linq;
 using Xunit;
 
 namespace Game.Tests
@@ -33,12 +34,14 @@ namespace Game.Tests
 		[Fact]
 		public void ACassetteMoveOffTheRecordingStepsTheHintBack()
 		{
-			// A roll off its ground is no move; a roll the other way than hinted goes back one hint.
-			var o = Play.Run(Chapter2 + "drag cassette -51 -25\nwait 3\nstate\ndrag cassette -51 25\nwait 3\nstate\n");
-			var world = Play.Lines(o, "world: ");
-			Assert.EndsWith("tutorial move 0 hint 1 0 0", world[world.Length - 2]);
-			Assert.EndsWith("tutorial move -1 no hint", world[world.Length - 1]);
-			Assert.Equal(new[] { "np c1", "np c4" }, Play.Lines(o, "walker: Cassette at "));
+			// A roll off its ground is no move; a roll the other way than hinted goes back one hint,
+			// but not before the first: the hint is shown again.
+			var o = Play.Run(Chapter2 + "drag cassette -51 -25\nwait 3\nstate\ndrag cassette -51 25\nwait 3\nstate\n"
+				+ "drag cassette 51 25\nwait 3\nstate\ndrag cassette 51 -25\nwait 3\nstate\n");
+			var world = Play.Lines(o, "world: ").TakeLast(4).Select(l => l.Substring(l.IndexOf("tutorial")));
+			Assert.Equal(new[] { "tutorial move 0 hint 1 0 0", "tutorial move 0 hint 1 0 0", "tutorial move 1 hint 0 0 1",
+				"tutorial move 0 hint 1 0 0" }, world);
+			Assert.Equal(new[] { "np c1", "np c4", "np c5", "np c2" }, Play.Lines(o, "walker: Cassette at "));
 		}
 	}
 }

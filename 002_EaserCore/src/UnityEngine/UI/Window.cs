@@ -153,10 +153,10 @@ namespace UnityEngine.UI {
         
         /// <summary>
         /// focusSetter chooses the controller callback: OnFocused for focus changes, OnSetOpened
-        /// for open and close. Analytics fire on every call, closing included.
+        /// for open and close. Analytics fire only when the window is opened or focused again.
         /// </summary>
         private void SetOpened(bool opened, bool focusSetter) {
-            if (reportAnalytics) GaWrapper.WindowOpened(this);
+            if (reportAnalytics && opened) GaWrapper.WindowOpened(this);
             if (opener != null) {
                 // With an EventSequence the sequence drives visibility; without one the GameObject
                 // is toggled.
