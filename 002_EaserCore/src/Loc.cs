@@ -158,6 +158,8 @@ public static class Loc
         // The count is written first so that a changed count can switch Language to the device
         // match, which the next line then loads.
         LangCount.Value = GetLanguageCodes().Length;
+        // Its words are read at once; a postponed load translates the labels on screen later.
+        t.LoadDictionary(Language);
         loadLang(Language);
     }
 

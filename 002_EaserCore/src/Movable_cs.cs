@@ -73,6 +73,8 @@ public abstract class Movable : WorldPiece, IDampableValue
         if (!changing) return;
         changing = false;
         snapTask.StopIfRunning();
+        // A snap cut short (by a parent piece's change) still brings the transform to Value.
+        damper.AddDampDelta(damper.ClampValue(Value) - damper.dampedValue);
         damper.EndDamp();
         base.EndChange();
         subscribers.OfType<IChangeable>().ForEachX(s => s.EndChange());

@@ -122,7 +122,11 @@ public class Robot : Walker
                 appearenceController.Idle();
         }
         else
+        {
+            // Also when the last hop was walked toward as an inner one (tapped again on the way).
+            appearenceController.Idle();
             endScripted();
+        }
     }
 
     protected override void stopWalking(bool idleAnimation)
