@@ -73,7 +73,7 @@ public abstract class Movable : WorldPiece, IDampableValue
         if (!changing) return;
         changing = false;
         snapTask.StopIfRunning();
-        // A snap cut short (by a parent piece's change) still brings the transform to Value.
+        // The transform reaches Value, also when a snap is cut short by a parent piece's change.
         damper.AddDampDelta(damper.ClampValue(Value) - damper.dampedValue);
         damper.EndDamp();
         base.EndChange();
@@ -95,7 +95,6 @@ public abstract class Movable : WorldPiece, IDampableValue
     {
         while (!IsDependant && Mathf.Abs(damper.ClampValue(Value) - damper.dampedValue) > 0.001f)
             yield return null;
-        damper.AddDampDelta(damper.ClampValue(Value) - damper.dampedValue);
         EndChange();
     }
 
