@@ -60,15 +60,15 @@ public static class Program
 		return 0;
 	}
 
-	/// <summary>002_EaserCore/Resources of the repository, searched upward from the program.</summary>
+	/// <summary>Resources of the repository, searched upward from the program.</summary>
 	static string FindResources()
 	{
 		for (var d = new DirectoryInfo(AppContext.BaseDirectory); d != null; d = d.Parent)
 		{
-			var r = Path.Combine(d.FullName, "002_EaserCore", "Resources");
+			var r = Path.Combine(d.FullName, "Resources");
 			if (Directory.Exists(r)) return r;
 		}
-		throw new DirectoryNotFoundException("002_EaserCore/Resources");
+		throw new DirectoryNotFoundException("Resources");
 	}
 
 	static void Run(string line)

@@ -19,8 +19,8 @@ namespace Game.Tests
 			EngineHost.Reset();
 			EngineHost.PersistentDataPath = Play.NewProfile();
 			for (var d = new DirectoryInfo(AppContext.BaseDirectory); d != null; d = d.Parent)
-				if (Directory.Exists(Path.Combine(d.FullName, "002_EaserCore", "Resources")))
-					EngineHost.ResourcesPath = Path.Combine(d.FullName, "002_EaserCore", "Resources");
+				if (Directory.Exists(Path.Combine(d.FullName, "Resources")))
+					EngineHost.ResourcesPath = Path.Combine(d.FullName, "Resources");
 		}
 
 		[Fact]
