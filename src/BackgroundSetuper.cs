@@ -38,10 +38,10 @@ public class BackgroundSetuper : MonoBehaviour
 				else
 				{
 					string path = chapter.backgroundPath;
-					var texture = Resources.Load<Sprite>(path);
-					if(texture)
+					var sprite = Resources.Load<Sprite>(path);
+					if(sprite)
 					{
-						background.sprite = texture;
+						background.sprite = sprite;
 					}
 					else
 					{

@@ -18,13 +18,13 @@ internal class ButtonPoint : WorldPiece
     {
         base.ReceiveWalkEvent(walker, eventType, parameter);
         // True while a walker of any type is still on this piece.
-        bool getAvailable = allWalkerTypes.Any(ContainsWalker);
+        bool occupied = allWalkerTypes.Any(ContainsWalker);
         NavBoundary[] filter;
         ScriptableEvent[] execs;
         bool condition = true;
         if (eventType == WalkEventType.StepOn)
         {
-            condition = getAvailable;
+            condition = occupied;
             filter = StepOnFilter;
             execs = StepOnEvents;
         }
@@ -32,7 +32,7 @@ internal class ButtonPoint : WorldPiece
         {
             // Step-out events fire on Unreserve and only once no walker is left, so only the last
             // one leaving triggers them.
-            condition = !getAvailable;
+            condition = !occupied;
             filter = StepOutFilter;
             execs = StepOutEvents;
         }

@@ -27,11 +27,11 @@ public class CameraAnimator : GlobalShiftAnimatorTransform
         // the first one without moving the background.
         if (points.Length==0)
         {
-          var foundPoint = PointOfInterest.PointsOfInterestSorted();
-          if (foundPoint.Any())
+          var foundPoints = PointOfInterest.PointsOfInterestSorted();
+          if (foundPoints.Any())
           {
-            foundPoint[0].updateCam(false);
-            points = foundPoint.Select<PointOfInterest, Transform>(p => p.transform).ToArray();
+            foundPoints[0].updateCam(false);
+            points = foundPoints.Select<PointOfInterest, Transform>(p => p.transform).ToArray();
           }
           else
           {

@@ -90,8 +90,7 @@ public class Chapter {
 	}
 
 	public static int GetLastOpenedChapterIndex () {
-		var index = Chapters.Select(chapter => chapter.index).Last(IsOpened);
-		return index;
+		return Chapters.Select(chapter => chapter.index).Last(IsOpened);
 	}
 
 	public static int LastAvailableChapterIndex () {
@@ -111,8 +110,7 @@ public class Chapter {
 		} else {
 			var music = ScriptableObjectSingleton<SoundSettings>.Instance.music;
 			var repeatedIndex = Mathf.Repeat(index, music.Count).RoundToInt();
-			var data = music[repeatedIndex];
-			return data;
+			return music[repeatedIndex];
 		}
 	}
 

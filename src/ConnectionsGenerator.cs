@@ -46,16 +46,16 @@ public class ConnectionsGenerator
         return null;
     }
 
-    bool checkHit(RaycastHit hit, Func<NavPoint, bool> checkPoint0, out List<NavPoint> nps0)
+    bool checkHit(RaycastHit hit, Func<NavPoint, bool> checkPoint, out List<NavPoint> nps)
     {
-        nps0 = NavPoint.GetNavPoints(hit.collider);
-        if (nps0 != null && nps0.Count > 0)
+        nps = NavPoint.GetNavPoints(hit.collider);
+        if (nps != null && nps.Count > 0)
         {
             // Visibility is tested only on the collider's first point. The whole list is returned,
             // including points that checkPoint rejects.
-            if (nps0[0].UpdateVisible())
+            if (nps[0].UpdateVisible())
             {
-                if (nps0.Any(checkPoint0))
+                if (nps.Any(checkPoint))
                     return true;
             }
         }
@@ -234,7 +234,7 @@ public class ConnectionsGenerator
                         float angle = -1;
                         if (NavPoint.CheckCompatibility(boundary, other, ref angle, false))
                         {
-                            Link link = Link.Create(boundary, other, makeStatic, false, angle);
+                            Link.Create(boundary, other, makeStatic, false, angle);
                         }
                     }
                 }

@@ -29,9 +29,9 @@ public class DustFitter : UILerper<ParticleSystem>
                 var cameraTransform = Camera.main.transform;
                 // Placed 5 units in front of the main camera.
                 transform.position = cameraTransform.position + cameraTransform.forward * 5;
-                var speed = GetComponent<ParticleSystem>();
-                if (speed)
-                    speed.FastForward(20);
+                var particles = GetComponent<ParticleSystem>();
+                if (particles)
+                    particles.FastForward(20);
             }
         }
     }

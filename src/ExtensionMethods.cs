@@ -149,8 +149,8 @@ public static class ExtensionMethods
 
     static string hex(Color color)
     {
-        Func<float, string> x = f => Mathf.RoundToInt(Mathf.Clamp01(f) * 255).ToString("X2");
-        return x(color.r) + x(color.g) + x(color.b) + x(color.a);
+        Func<float, string> channelHex = f => Mathf.RoundToInt(Mathf.Clamp01(f) * 255).ToString("X2");
+        return channelHex(color.r) + channelHex(color.g) + channelHex(color.b) + channelHex(color.a);
     }
 
     /// <summary>
