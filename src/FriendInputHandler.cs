@@ -39,9 +39,9 @@ public class FriendInputHandler : InputHandler
 			lastPosition += camDrag;
 		}
 
-		var temp = (panGesture.WorldTransformCenter - lastPosition);
+		var inputDelta = (panGesture.WorldTransformCenter - lastPosition);
 		// Resetting to the current center makes each frame pass only its own increment.
 		lastPosition = panGesture.WorldTransformCenter;
-		friend.AddInputDelta(temp);
+		friend.AddInputDelta(inputDelta);
 	}
 }

@@ -40,9 +40,8 @@ public class GaWrapper : PersistentSingleton<GaWrapper>
 
     public static void LevelCompletedFirstTime(Level level, int time)
     {
-        string name = level.formattedName;
         // Design event Level:Time:<formattedName>, with the completion time as its value.
-        FloatParameter(LEVEL, "Time:" + name, time , true);
+        FloatParameter(LEVEL, "Time:" + level.formattedName, time , true);
 		if( InvitationModel.UserIsInvitedByFriend())
 		{
 			levelEvent(level, "ReferralCompleted", false);
@@ -117,7 +116,7 @@ public class GaWrapper : PersistentSingleton<GaWrapper>
     public static void FloatParameter(string category, string valueName, float value, bool logToFile = false)
     {
         gaEventFloat(category, valueName, value);
-        uaEvent(category, valueName, (object)value, logToFile);
+        uaEvent(category, valueName, value, logToFile);
     }   
 
     private static void gaEventString(string category, string valueName, string value)

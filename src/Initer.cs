@@ -10,18 +10,18 @@ public static class Initer {
 		if (!initedOnce) {
 			SettingsWindowController.SetSaveBattery(false);
 			Loc.Init ();
-			var dt = SystemInfo.deviceType;
-			ScreenOrientation o;
-			if (dt == DeviceType.Desktop) {
-					o = ScreenOrientation.LandscapeLeft;
+			var deviceType = SystemInfo.deviceType;
+			ScreenOrientation orientation;
+			if (deviceType == DeviceType.Desktop) {
+					orientation = ScreenOrientation.LandscapeLeft;
 			}
 			else {
-					o = ScreenOrientation.Portrait;
-					if (dt == DeviceType.Unknown) {
+					orientation = ScreenOrientation.Portrait;
+					if (deviceType == DeviceType.Unknown) {
 						Debug.LogError("unknown device type, using portrait: " + SystemInfo.deviceModel);
 					}
 			}
-			Screen.orientation = o;
+			Screen.orientation = orientation;
 			Screen.sleepTimeout = 60;
 
 			PlatformSpecificServices.Impl.Init();

@@ -205,8 +205,7 @@ public static class InvitationModel {
 
 	public static void logRequestErrorToConsole(string error) {
 		if (error.Any()) {
-			var part = "Operation has failed";
-			var i = error.IndexOf(part);
+			var i = error.IndexOf("Operation has failed");
 			if (i >= 0) {
 				error = error.Substring(i);
 			}

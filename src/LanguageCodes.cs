@@ -26,56 +26,56 @@ public static class LanguageCodes {
     /// throw here would leave the whole type unusable.
     /// </summary>
     static LanguageCodes() {
-        Dictionary<SystemLanguage, string> temp = new Dictionary<SystemLanguage, string>();
-        temp.Add(SystemLanguage.Afrikaans, "af");           //    Afrikaans
-        temp.Add(SystemLanguage.Arabic, "ar");               //    Arabic
-        temp.Add(SystemLanguage.Basque, "eu");               //    Basque
-        temp.Add(SystemLanguage.Belarusian, "be");           //    Belarusian
-        temp.Add(SystemLanguage.Bulgarian, "bg");            //    Bulgarian
-        temp.Add(SystemLanguage.Catalan, "ca");              //    Catalan
+        Dictionary<SystemLanguage, string> table = new Dictionary<SystemLanguage, string>();
+        table.Add(SystemLanguage.Afrikaans, "af");           //    Afrikaans
+        table.Add(SystemLanguage.Arabic, "ar");               //    Arabic
+        table.Add(SystemLanguage.Basque, "eu");               //    Basque
+        table.Add(SystemLanguage.Belarusian, "be");           //    Belarusian
+        table.Add(SystemLanguage.Bulgarian, "bg");            //    Bulgarian
+        table.Add(SystemLanguage.Catalan, "ca");              //    Catalan
         // Generic Chinese maps to plain zh, while the simplified and traditional variants below
         // carry script subtags.
-        temp.Add(SystemLanguage.Chinese, zh);              //    Chinese
-        temp.Add(SystemLanguage.Czech, "cs");                //    Czech
-        temp.Add(SystemLanguage.Danish, "da");               //    Danish
-        temp.Add(SystemLanguage.Dutch, "nl");                //    Dutch
-        temp.Add(SystemLanguage.English, en);              //    English
-        temp.Add(SystemLanguage.Estonian, "et");             //    Estonian
-        temp.Add(SystemLanguage.Faroese, "fo");              //    Faroese
-        temp.Add(SystemLanguage.Finnish, "fi");              //    Finnish
-        temp.Add(SystemLanguage.French, "fr");               //    French
-        temp.Add(SystemLanguage.German, "de");               //    German
-        temp.Add(SystemLanguage.Greek, "el");                //    Greek
-        temp.Add(SystemLanguage.Hebrew, "he");               //    Hebrew
-        temp.Add(SystemLanguage.Hungarian, "hu");            //    Hungarian
-        temp.Add(SystemLanguage.Icelandic, "is");            //    Icelandic
-        temp.Add(SystemLanguage.Indonesian, "id");           //    Indonesian
-        temp.Add(SystemLanguage.Italian, "it");              //    Italian
-        temp.Add(SystemLanguage.Japanese, "ja");             //    Japanese
-        temp.Add(SystemLanguage.Korean, "ko");               //    Korean
-        temp.Add(SystemLanguage.Latvian, "lv");              //    Latvian
-        temp.Add(SystemLanguage.Lithuanian, "lt");           //    Lithuanian
-        temp.Add(SystemLanguage.Norwegian, "no");            //    Norwegian
-        temp.Add(SystemLanguage.Polish, "pl");               //    Polish
-        temp.Add(SystemLanguage.Portuguese, "pt");           //    Portuguese
-        temp.Add(SystemLanguage.Romanian, "ro");             //    Romanian
-        temp.Add(SystemLanguage.Russian, "ru");              //    Russian
+        table.Add(SystemLanguage.Chinese, zh);              //    Chinese
+        table.Add(SystemLanguage.Czech, "cs");                //    Czech
+        table.Add(SystemLanguage.Danish, "da");               //    Danish
+        table.Add(SystemLanguage.Dutch, "nl");                //    Dutch
+        table.Add(SystemLanguage.English, en);              //    English
+        table.Add(SystemLanguage.Estonian, "et");             //    Estonian
+        table.Add(SystemLanguage.Faroese, "fo");              //    Faroese
+        table.Add(SystemLanguage.Finnish, "fi");              //    Finnish
+        table.Add(SystemLanguage.French, "fr");               //    French
+        table.Add(SystemLanguage.German, "de");               //    German
+        table.Add(SystemLanguage.Greek, "el");                //    Greek
+        table.Add(SystemLanguage.Hebrew, "he");               //    Hebrew
+        table.Add(SystemLanguage.Hungarian, "hu");            //    Hungarian
+        table.Add(SystemLanguage.Icelandic, "is");            //    Icelandic
+        table.Add(SystemLanguage.Indonesian, "id");           //    Indonesian
+        table.Add(SystemLanguage.Italian, "it");              //    Italian
+        table.Add(SystemLanguage.Japanese, "ja");             //    Japanese
+        table.Add(SystemLanguage.Korean, "ko");               //    Korean
+        table.Add(SystemLanguage.Latvian, "lv");              //    Latvian
+        table.Add(SystemLanguage.Lithuanian, "lt");           //    Lithuanian
+        table.Add(SystemLanguage.Norwegian, "no");            //    Norwegian
+        table.Add(SystemLanguage.Polish, "pl");               //    Polish
+        table.Add(SystemLanguage.Portuguese, "pt");           //    Portuguese
+        table.Add(SystemLanguage.Romanian, "ro");             //    Romanian
+        table.Add(SystemLanguage.Russian, "ru");              //    Russian
         // Serbo-Croatian gets the three-letter code hbs, so codes are not always two characters
         // long.
-        temp.Add(SystemLanguage.SerboCroatian, "hbs");       //    Serbo - Croatian
-        temp.Add(SystemLanguage.Slovak, "sk");               //    Slovak
-        temp.Add(SystemLanguage.Slovenian, "sl");            //    Slovenian
-        temp.Add(SystemLanguage.Spanish, "es");              //    Spanish
-        temp.Add(SystemLanguage.Swedish, "sv");              //    Swedish
-        temp.Add(SystemLanguage.Thai, "th");                 //    Thai
-        temp.Add(SystemLanguage.Turkish, "tr");              //    Turkish
-        temp.Add(SystemLanguage.Ukrainian, "uk");            //    Ukrainian
-        temp.Add(SystemLanguage.Vietnamese, "vi");           //    Vietnamese
-        temp.Add(SystemLanguage.ChineseSimplified, "zh-Hans");   //    Chinese(Simplified)
-        temp.Add(SystemLanguage.ChineseTraditional, "zh-Hant");  //    Chinese(Traditional)
+        table.Add(SystemLanguage.SerboCroatian, "hbs");       //    Serbo - Croatian
+        table.Add(SystemLanguage.Slovak, "sk");               //    Slovak
+        table.Add(SystemLanguage.Slovenian, "sl");            //    Slovenian
+        table.Add(SystemLanguage.Spanish, "es");              //    Spanish
+        table.Add(SystemLanguage.Swedish, "sv");              //    Swedish
+        table.Add(SystemLanguage.Thai, "th");                 //    Thai
+        table.Add(SystemLanguage.Turkish, "tr");              //    Turkish
+        table.Add(SystemLanguage.Ukrainian, "uk");            //    Ukrainian
+        table.Add(SystemLanguage.Vietnamese, "vi");           //    Vietnamese
+        table.Add(SystemLanguage.ChineseSimplified, "zh-Hans");   //    Chinese(Simplified)
+        table.Add(SystemLanguage.ChineseTraditional, "zh-Hant");  //    Chinese(Traditional)
         // Unknown falls back to English, so an unrecognised device language still yields a code.
-        temp.Add(SystemLanguage.Unknown, en);                //     Unknown
-        codes = temp;
+        table.Add(SystemLanguage.Unknown, en);                //     Unknown
+        codes = table;
     }
 
     #endregion Constructors

@@ -13,8 +13,7 @@ public class LanguageSelectWindow : WindowController<LanguageSelectWindow> {
 	protected override void init() {
 		// Children placed in the editor are removed. Buttons are built from the
 		// LanguageButtonHolder template instead.
-		var clearLabels = ButtonsHolder.Childs();
-		clearLabels.ForEach(c => Destroy(c.gameObject));
+		ButtonsHolder.Childs().ForEach(c => Destroy(c.gameObject));
 		Loc.State.Changed += updateView;
 	}
 
@@ -26,8 +25,7 @@ public class LanguageSelectWindow : WindowController<LanguageSelectWindow> {
 		// Sorted by native name, and the pooled list is resized to match.
 		var availableCodes = Loc.GetLanguageCodes()
 			.OrderBy(langCode => Loc.GetNativeLangName(langCode)).ToArray();
-		var buttonCount = availableCodes.Length;
-		Utils.ResizeGoList(buttonHolders, buttonCount, LanguageButtonHolder, ButtonsHolder);
+		Utils.ResizeGoList(buttonHolders, availableCodes.Length, LanguageButtonHolder, ButtonsHolder);
 		availableCodes.ForEachX((lang, i) => {
 			var button = buttonHolders[i].ComponentInChildrenX<ButtonX>();
 			var label = button.label;
@@ -35,7 +33,7 @@ public class LanguageSelectWindow : WindowController<LanguageSelectWindow> {
 			var isActive = lang == Loc.Language;
 			// The current language gets black text and the other button sprite.
 			label.color = isActive ? Color.black : Color.white;
-			button.image.sprite = Singleton<ResourceManager>.Instance.ButtonSprites[(int) isActive.ToInt()];
+			button.image.sprite = Singleton<ResourceManager>.Instance.ButtonSprites[isActive.ToInt()];
 			var buttonClicked = button.onClick;
 			// Buttons are reused between rebuilds, so old listeners must be cleared first.
 			buttonClicked.RemoveAllListeners();

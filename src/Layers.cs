@@ -40,9 +40,9 @@ public static class Layers
         VisualObstaclesMask = ~((int)(CreateMask(layersBlockedTentacle, TentacleCollider)));
     }
 
-    static LayerMask CreateMask(int[] layerNums1, params int[] layerNums2)
+    static LayerMask CreateMask(int[] baseLayers, params int[] extraLayers)
     {
-        return CreateMask(layerNums1.Concat(layerNums2).ToArray());
+        return CreateMask(baseLayers.Concat(extraLayers).ToArray());
     }
     
     public static LayerMask CreateMask(params int[] layerNums)

@@ -53,7 +53,7 @@ public class Level {
 	}
 
 	public void PopulateAdditionalFields () {
-		if ((bool) scene) {
+		if (scene) {
 			sceneName = scene.name;
 		}
 		if (chapter != null) {
@@ -107,7 +107,7 @@ public class Level {
 		// Fade
 		if (Singleton<ResourceManager>.HasInstance()) {
 			var fade = Singleton<ResourceManager>.Instance.Fade;
-			if ((bool) fade) {
+			if (fade) {
 				fade.Execute(null);
 				while (fade.IsRunning) {
 					yield return null;
@@ -133,7 +133,7 @@ public class Level {
 			Chapter.LastOpenedChapter.Value = cloudChapter;
 			CloudWrapper.Save();
 		}
-		if (currentLevel != null && currentLevel.formattedName != getLastPlayedLevelFormatterName() && currentLevel.timeFromStart() < 5) {
+		if (currentLevel != null && currentLevel.formattedName != getLastPlayedLevelFormattedName() && currentLevel.timeFromStart() < 5) {
 			var level = GetLastPlayedLevel();
 			if (level != null) {
 				Debug.Log("---- STARTING LAST PLAYED LEVEL AFTER CLOUD LOAD ----");
@@ -175,9 +175,8 @@ public class Level {
 		}
 	}
 
-	static string getLastPlayedLevelFormatterName () {
-		var name = cloudLoadCompleted ? LastPlayedCloud.Value : LastPlayedLocal.Value;
-		return name;
+	static string getLastPlayedLevelFormattedName () {
+		return cloudLoadCompleted ? LastPlayedCloud.Value : LastPlayedLocal.Value;
 	}
 	
 	static void setInput (bool inputActive) {
@@ -220,8 +219,7 @@ public class Level {
 	}
 	
 	int timeFromStart () {
-		var value = (Time.time - startedTime).RoundToInt();
-		return Mathf.Clamp(value, 0, int.MaxValue);
+		return Mathf.Clamp((Time.time - startedTime).RoundToInt(), 0, int.MaxValue);
 	}
 
 	static readonly string[] storyScenes = { StorySceneName, RocketSceneName };
@@ -257,7 +255,7 @@ public class Level {
 	}
 
 	public static Level GetLastPlayedLevel () {
-		var lastPlayedLevelFormattedName = getLastPlayedLevelFormatterName();
+		var lastPlayedLevelFormattedName = getLastPlayedLevelFormattedName();
 		if ( ! lastPlayedLevelFormattedName.IsNullOrEmpty() ) {
 			Level level = getLevel(l => l.formattedName == lastPlayedLevelFormattedName);
 			if (level != null) {

@@ -63,10 +63,10 @@ public class LevelColors : ScriptableObject
 		{
 			Debug.LogError("bg holder not found!"); 
 		}
-		var f = PointOfInterest.FindExistingFog();
-		if(f.NotNull())
+		var fogObject = PointOfInterest.FindExistingFog();
+		if(fogObject.NotNull())
 		{
-			fog = f.GetComponent<ParticleSystem>();
+			fog = fogObject.GetComponent<ParticleSystem>();
 		}
        	inited = true;
 	}
@@ -115,10 +115,9 @@ public class LevelColors : ScriptableObject
                         if (m.color != color)
                             m.color = color;
                         string colorMulProperty = "_ColorMul";
-                        float val = b.colMul;
                         // A colMul of exactly 1 is never written, so the material keeps whatever
                         // _ColorMul it already holds.
-                        if (m.HasProperty(colorMulProperty) && val != 1f)
+                        if (m.HasProperty(colorMulProperty) && b.colMul != 1f)
                             m.SetFloat(colorMulProperty, b.colMul);
                     }
                 });
