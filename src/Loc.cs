@@ -22,11 +22,11 @@ public static class Loc
 
     static readonly string serverFileUrl = InvitationModel.domain + "home/getlocalization";
 
-    static readonly string localPath = Application.persistentDataPath + "/" + fileName + ".csv";
+    static readonly string localPath = Application.persistentDataPath + "/" + fileNameCsv;
 
     public static readonly Ref<int> State = PlayerPrefsX.SaveableInt("LocState",  0);
 
-    static readonly Ref<string> LanguageSaver = PlayerPrefsX.SaveableString("CurrentLanguage", "en");
+    static readonly Ref<string> LanguageSaver = PlayerPrefsX.SaveableString("CurrentLanguage", LanguageCodes.en);
 
     static readonly Ref<int> LangCount = PlayerPrefsX.SaveableInt("LangCount",  0);
 
@@ -176,8 +176,8 @@ public static class Loc
         }
         else
         {
-            var sys2 = twoFirstLetters(systemLang);
-            var twoFirstMatched = langs.FirstOrDefaultX(l => twoFirstLetters(l) == sys2);
+            var systemTwoLetters = twoFirstLetters(systemLang);
+            var twoFirstMatched = langs.FirstOrDefaultX(l => twoFirstLetters(l) == systemTwoLetters);
             if (twoFirstMatched.Any())
             {
                 matchedLang = twoFirstMatched;
@@ -242,7 +242,7 @@ public static class Loc
 
     public static bool IsChinese(string langCode)
     {
-        return twoFirstLetters(langCode) == "zh";
+        return twoFirstLetters(langCode) == LanguageCodes.zh;
     }
 
     static string fixIfNeeded(string s, string langCode)
@@ -272,8 +272,7 @@ public static class Loc
             return;
         }
 
-        var r = new WWW(serverFileUrl);
-        Task.SendWWWRequest(r, www=>{
+        Task.SendWWWRequest(new WWW(serverFileUrl), www=>{
             var str = www.text;
 
             if (str.Any())
@@ -358,12 +357,11 @@ public static class Loc
     {
         // The name is shaped by its own language, not the current one, so Arabic names display
         // correctly in any UI language.
-        var name = translator.GetLanguageName(langCode);
-        return fixIfNeeded(name, langCode);
+        return fixIfNeeded(translator.GetLanguageName(langCode), langCode);
     }
 
     public static void LogCurrentLocalization()
     {
-        Dict w = translator.Words;
+        Dict words = translator.Words;
     }
 }

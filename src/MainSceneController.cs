@@ -88,12 +88,12 @@ public class MainSceneController : ExtendedBehaviour
 		    });
 	    });
 	    
-	    var levelsCount = Chapter.Chapters.LastIndexOrZero();
-	    cameraAnimator.overrideIndex = exitFromDoor == levelsCount ? 1 : 0;
+	    var lastChapterIndex = Chapter.Chapters.LastIndexOrZero();
+	    cameraAnimator.overrideIndex = exitFromDoor == lastChapterIndex ? 1 : 0;
 	    
 	    Task.DoDelayed(cameraAnimationDelay, () => { cameraAnimator.Execute(this); });
 	    
-	    var hasNewlyOpened = Chapter.NewlyOpened.InRange(1, levelsCount);
+	    var hasNewlyOpened = Chapter.NewlyOpened.InRange(1, lastChapterIndex);
 
 	    for (var i = 1; i < doors.Count; i++)
 	    {

@@ -176,8 +176,8 @@ public class NavBoundary : MonoBehaviour, IMonoBehaviour, INavigationPoint, IDeb
         Vector3 worldPoint = Position;
 
         //move point to center
-        Vector3 worldPoint2 = worldPoint + (ParentNavPoint.Position - worldPoint)*0.1F;
-        Ray ray = cam.WorldPointToRay(worldPoint2);
+        Vector3 pointTowardCenter = worldPoint + (ParentNavPoint.Position - worldPoint)*0.1F;
+        Ray ray = cam.WorldPointToRay(pointTowardCenter);
 
         RaycastHit hit;
         // The point counts as visible only if the first hit, ignoring the current walker, is a

@@ -159,14 +159,13 @@ public class NavPoint : MonoBehaviour, IMonoBehaviour, IWalkEventsReceiver, INav
 
     public static bool CheckCompatibility(NavBoundary first, NavBoundary second, ref float connectionAngle, bool useNormals = false)
     {
-        bool res = checkCompatibility(first, second, ref connectionAngle, useNormals);
-        return res;
+        return checkCompatibility(first, second, ref connectionAngle, useNormals);
     }
     public static bool checkCompatibility(NavBoundary first, NavBoundary second, ref float connectionAngle, bool useNormals = false)
     {
         // Opposite normals cancel, as up plus down gives zero, so such surfaces never connect.
         Vector3 n = first.Normal + second.Normal;
-        Vector3 @from = first.FromCenterToBoundaryDir + second.FromCenterToBoundaryDir;
+        Vector3 from = first.FromCenterToBoundaryDir + second.FromCenterToBoundaryDir;
 
         if (n.magnitude < 0.1f)
         {
@@ -176,7 +175,7 @@ public class NavPoint : MonoBehaviour, IMonoBehaviour, IWalkEventsReceiver, INav
 
         // The sign of this dot product, taken between summed normals and summed outward
         // directions, tells whether the surfaces fold one way or the other.
-        float dot = Vector3.Dot(n, @from);
+        float dot = Vector3.Dot(n, from);
         float angle;
         if (useNormals)
         {
@@ -413,7 +412,7 @@ public class NavPoint : MonoBehaviour, IMonoBehaviour, IWalkEventsReceiver, INav
             Debug.Log("parent is NULL");
         }
 
-        NavPoint[] s = GetSiblings(null, true).Cast<NavPoint>().ToArray();
+        GetSiblings(null, true);
 
     }
 }

@@ -59,11 +59,9 @@ public class Pathfinder
         var nextShell = new List<NavPoint>();
         Space.Clear();
 
-        var curInfo = new FleckInfo(0, null);
-
         currentShell.Add(start);
-        Space.Add(start, curInfo);
-        int fleckIndex = 0;
+        Space.Add(start, new FleckInfo(0, null));
+        int shellIndex = 0;
         while (currentShell.Count > 0)
         {
             for (int i = 0; i < currentShell.Count; i++)
@@ -121,7 +119,7 @@ public class Pathfinder
             }
             currentShell = nextShell;
             nextShell = new List<NavPoint>();
-            fleckIndex++;
+            shellIndex++;
         }
         // No path: result is null and false is returned.
         result = null;

@@ -69,8 +69,8 @@ public class PlatformSpecificObject : MonoBehaviour
 
     public static bool ShouldBeEnabledOnDesktop(bool desktopOnly = true)
     {
-        var value = SystemInfo.deviceType == DeviceType.Desktop;
+        var isDesktop = SystemInfo.deviceType == DeviceType.Desktop;
         // With a false argument, the result is true only on non-desktop devices.
-        return desktopOnly == value;
+        return desktopOnly == isDesktop;
     }
 }

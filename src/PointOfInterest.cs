@@ -9,7 +9,7 @@ public class PointOfInterest: EditorSelectionReceiver
   /// </summary>
   private static readonly Vector3 notSettedPos = Vector3.one*1000;
   public float cameraSize = 10;
-  public float cameraDist = -40;
+  public float cameraDist = CameraAnimator.zOffset;
   public Transform fog;
 
   public float fogHeightDelta;
