@@ -195,8 +195,7 @@ public class ProjectSettings : ScriptableObjectSingleton<ProjectSettings>
 
   private string getVersion()
   {
-    var v = majorVersions+"."+minorVersion;
-    return v.Replace("..",".");
+    return (majorVersions+"."+minorVersion).Replace("..",".");
   }
 
   public static void ApplyAnalyticsKeys()

@@ -37,10 +37,9 @@ public class Rotatable : Movable
     public void SnappToOrientation(float destOrientation)
     {
         float diff = 90.0f * (destOrientation - GetOrientation());
-        float diffAbs = diff.Abs();
         // Takes the shorter way round. From orientation 3 to 0, diff is -270°, which becomes +90°,
         // so Value grows by 1 instead of dropping by 3. Value itself is never wrapped.
-        if (diffAbs > 180.0f)
+        if (diff.Abs() > 180.0f)
         {
             diff -= Mathf.Sign(diff) * 360.0f;
         }
@@ -68,8 +67,7 @@ public class Rotatable : Movable
     protected override void setupCogMultiplier(Rotatable cog)
     {
         // A cog 1.8 away gets multiplier 2, one 1.2 away gets 1, and one 0.6 away gets 0.
-        float d2 = (cog.transform.position - transform.position).magnitude - 0.6f;
-        cog.Multiplier = d2 / 0.6f;
+        cog.Multiplier = ((cog.transform.position - transform.position).magnitude - 0.6f) / 0.6f;
     }
     protected override void setupCogOrientation(Transform p)
     {
@@ -153,10 +151,10 @@ public class ValueDamper
     {
         // Resumes once per frame at end of frame and loops until EndDamp or the next BeginDamp
         // stops it.
-        var fixedUpdate = new WaitForEndOfFrame();
+        var endOfFrame = new WaitForEndOfFrame();
         while (true)
         {
-            yield return fixedUpdate;
+            yield return endOfFrame;
             float targetVal = getClampedValue();
             float damped = target.DoSmooth ? Mathf.SmoothDamp(dampedValue, targetVal, ref velocity, smooth, maxSpeed()) : targetVal;
             float delta = damped - dampedValue;

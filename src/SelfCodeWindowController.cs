@@ -33,8 +33,8 @@ public class SelfCodeWindowController : WindowController<SelfCodeWindowControlle
 	{
 		// The scene's LockIndicator is slot 0. Further slots are duplicates of it.
 		lockIndicators = new List<Image> { LockIndicator };
-		InvitationModel.KeysRequired.Changed += updateKeysAndReferralCode;
-		InvitationModel.KeysAvaliable.Changed += updateKeysAndReferralCode;
+		InvitationModel.KeysRequired.Changed += updateLockIndicators;
+		InvitationModel.KeysAvaliable.Changed += updateLockIndicators;
 		InvitationModel.KeysAvaliable.Changed += notifyAboutNewChapters;
 		InvitationModel.InviteCode.Changed += setSelfReferralCode;
 	}
@@ -45,8 +45,8 @@ public class SelfCodeWindowController : WindowController<SelfCodeWindowControlle
 	/// </summary>
 	public override void OnDestroy()
 	{
-		InvitationModel.KeysRequired.Changed -= updateKeysAndReferralCode;
-		InvitationModel.KeysAvaliable.Changed -= updateKeysAndReferralCode;
+		InvitationModel.KeysRequired.Changed -= updateLockIndicators;
+		InvitationModel.KeysAvaliable.Changed -= updateLockIndicators;
 		InvitationModel.KeysAvaliable.Changed -= notifyAboutNewChapters;
 		InvitationModel.InviteCode.Changed -= setSelfReferralCode;
 	}
@@ -169,7 +169,7 @@ public class SelfCodeWindowController : WindowController<SelfCodeWindowControlle
 	/// The argument is ignored because both values are read fresh, which lets one handler serve
 	/// both events.
 	/// </summary>
-	void updateKeysAndReferralCode(int dummy)
+	void updateLockIndicators(int dummy)
 	{
 		int keysRequired = InvitationModel.KeysRequired.Value;
 		int keysAvailable = InvitationModel.KeysAvaliable.Value;

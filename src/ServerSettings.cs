@@ -80,10 +80,10 @@ public static class ServerSettings
     // defaults.
     if (userState!=null)
     {
-      var versiondata = userState.serverSettings;
-      if (versiondata!=null)
+      var serverSettings = userState.serverSettings;
+      if (serverSettings!=null)
       {
-        Data = versiondata;
+        Data = serverSettings;
       }
     }
   }

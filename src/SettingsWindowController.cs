@@ -73,8 +73,7 @@ public class SettingsWindowController : WindowController<SettingsWindowControlle
 
 	public static void SetSaveBattery(bool saveBattery)
 	{
-		int targetFrameRate = saveBattery ? 30 : 60;
-		Application.targetFrameRate = targetFrameRate;
+		Application.targetFrameRate = saveBattery ? 30 : 60;
 	}
 
 	void RestorePurchases()

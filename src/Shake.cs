@@ -71,8 +71,7 @@ public class Shake : ScriptableEvent {
 		// With normGlobal, speed is divided by the hop distance. For example, frequency 15 over
 		// 0.05 gives 300.
 		if (normalizeSpeed && normGlobal) {
-			var dist = Vector3.Distance(from, to);
-			speed /= dist;
+			speed /= Vector3.Distance(from, to);
 		}
 		// t comes out linear, and the chosen ease curve is applied in Easer.Ease.
 		foreach (float t in Easer.LerpToOne(speed, EaserEase.Linear)) {
