@@ -232,33 +232,33 @@ public abstract partial class Walker : MonoBehaviour
             // this one is on the way.
             SendWalkEvent(newDestination, WalkEventType.Reserve, otherNavBoundary);
 
-            Vector3 pos1;
+            Vector3 thisBoundaryPos;
             
             // On a ladder crossing, both boundary positions come from the ladder's screen point,
             // so the switch between the two roots lines up on screen.
             var throughALadder = allBoundaries.FirstOrDefault(point => point.PointType == PointType.Ladder);
-            Vector3 pos2;
+            Vector3 otherBoundaryPos;
             if (throughALadder)
             {
                 var posOnLadder = throughALadder.WalkPosition(this);
                 var ladderScreenPoint = cam.WorldToScreenPoint(posOnLadder);
-                pos1 = thisNavBoundary.ScreenPointToWalkPosition(ladderScreenPoint, this);
-                pos2 = otherNavBoundary.ScreenPointToWalkPosition(ladderScreenPoint, this);
+                thisBoundaryPos = thisNavBoundary.ScreenPointToWalkPosition(ladderScreenPoint, this);
+                otherBoundaryPos = otherNavBoundary.ScreenPointToWalkPosition(ladderScreenPoint, this);
             }
             else
             {
-                pos1 = thisNavBoundary.RelativeToRootWalkPosition(this);
-                pos2 = otherNavBoundary.RelativeToRootWalkPosition(this);
+                thisBoundaryPos = thisNavBoundary.RelativeToRootWalkPosition(this);
+                otherBoundaryPos = otherNavBoundary.RelativeToRootWalkPosition(this);
             }
             // The first leg ends at this side's boundary. Its callback moves the walker onto the
-            // new point and jumps to pos2, which is in the new root's local space.
+            // new point and jumps to otherBoundaryPos, which is in the new root's local space.
             destPoints.Add(new DestinationPoint
             {
-                LocalPosition = pos1,
+                LocalPosition = thisBoundaryPos,
                 ReachedCallback = () 
                     => {
                         StepOntoPoint(newDestination, otherNavBoundary, thisNavBoundary);
-                        transform.localPosition = pos2;
+                        transform.localPosition = otherBoundaryPos;
                     }
             });
         }
@@ -410,19 +410,19 @@ public abstract partial class Walker : MonoBehaviour
     /// </summary>
     protected void SetParentNavPoint(NavPoint np)
     {
-        var quat = Quaternion.identity;
-        var destQuat = Quaternion.identity;
+        var worldRotation = Quaternion.identity;
+        var worldDestRotation = Quaternion.identity;
         var lookingNow = lookTask.IsRunning();
         if (lookingNow)
         {
-            quat = Math3d.LocalRotationToWorld(transform.localRotation, transform.parent);
-            destQuat = Math3d.LocalRotationToWorld(destLocalRotation, transform.parent);
+            worldRotation = Math3d.LocalRotationToWorld(transform.localRotation, transform.parent);
+            worldDestRotation = Math3d.LocalRotationToWorld(destLocalRotation, transform.parent);
         }
         transform.parent = np.Root;
         if (lookingNow)
         {
-            var localRot = Math3d.WorldRotationToLocal(quat, transform.parent);
-            destLocalRotation = Math3d.WorldRotationToLocal(destQuat, transform.parent);
+            var localRot = Math3d.WorldRotationToLocal(worldRotation, transform.parent);
+            destLocalRotation = Math3d.WorldRotationToLocal(worldDestRotation, transform.parent);
             StartLookToCor(localRot, destLocalRotation); 
         }
     }
@@ -466,8 +466,7 @@ public abstract partial class Walker : MonoBehaviour
     /// </summary>
     public void OnTriggerEnter(Collider other)
     {
-        var objLayer = other.gameObject.layer;
-        var objLayerMask = 1 << objLayer;
+        var objLayerMask = 1 << other.gameObject.layer;
         if ((Layers.PhysicalObstaclesMask & objLayerMask) == objLayerMask)
         {
             if (fallbackCollisionMask.Contains(objLayerMask))
@@ -524,10 +523,8 @@ public abstract partial class Walker : MonoBehaviour
 
     public bool CheckIfBoundaryWalkable(NavBoundary boundary, float connectionAngle)
     {
-        bool walkable =
-            connectionAngle.InRange(walkableAngle) &&
+        return connectionAngle.InRange(walkableAngle) &&
             CheckIfPointTypeWalkable(boundary.PointType);
-        return walkable;
     }
 
     public virtual bool CheckIfPointTypeWalkable(PointType pointType)
@@ -627,7 +624,6 @@ public abstract partial class Walker : MonoBehaviour
 
     protected void LogCurrentDest()
     {
-        var currDestStr = currDestination == null ? "currDest now NULL" : "currDest now OK";
-        Debug.Log(currDestStr, currDestination);
+        Debug.Log(currDestination == null ? "currDest now NULL" : "currDest now OK", currDestination);
     }
 }

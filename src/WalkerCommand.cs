@@ -67,7 +67,7 @@ public class PushCommand : WalkerCommand {
         // off.
         if (checkContains()) {
             walker.LockInput(this);
-            bool a;
+            bool stillWalking;
             while (true) {
                 if (waitWhileInputLocked) {
                     while (!GameController.inputEnabled) {
@@ -78,7 +78,7 @@ public class PushCommand : WalkerCommand {
                 // up.
                 var nps = pushTo.GetLinkedPoints(new BoundaryWalkableCheck(walker.CheckIfBoundaryWalkable), true);
                 // Any stops at the first point MoveTo accepts.
-                if (nps.Any((Predicate<NavPoint>)(np => walker.MoveTo(np, true, (object)this)))) {
+                if (nps.Any((Predicate<NavPoint>)(np => walker.MoveTo(np, true, this)))) {
                     do {
                         yield return null;
                         if (walker.currPoint != currPoint) {
@@ -88,8 +88,8 @@ public class PushCommand : WalkerCommand {
                         }
                         // walking is public and mirrors IsWalking. If the walker stops on the same
                         // point, the outer loop tries again.
-                        walking = a = walker.IsWalking;
-                    } while (a);
+                        walking = stillWalking = walker.IsWalking;
+                    } while (stillWalking);
                 }
                 yield return null;
             }
@@ -98,9 +98,9 @@ public class PushCommand : WalkerCommand {
 
     private void logError(string msg, object param) {
 		var paramString = "[NULL]";
-		var imParam = param as Component;
-		if (imParam) {
-			paramString = imParam.transform.LogHierarchy();
+		var component = param as Component;
+		if (component) {
+			paramString = component.transform.LogHierarchy();
 		}
 		Debug.LogError("Push command error: " + msg + "; " + Utils.LoadedSceneName() + "; " + transform.LogHierarchy() + "; parameter: " + paramString);
 	}
@@ -195,14 +195,14 @@ public abstract class WalkerCommand : ScriptableEvent {
 		if (targetWalker) {
 			return targetWalker;
 		}
-		Walker imParam = parameter as Walker;
-		if (!imParam) {
-			imParam = GetComponentsInChildren<Walker>().FirstOrDefaultX(w => w.IsNot<Cassette>());
+		Walker walker = parameter as Walker;
+		if (!walker) {
+			walker = GetComponentsInChildren<Walker>().FirstOrDefaultX(w => w.IsNot<Cassette>());
 		}
-		if (!imParam) {
-			imParam = walkers.OfType<Robot>().OrderBy(w => (w.transform.position - transform.position).magnitude).FirstOrDefault();
+		if (!walker) {
+			walker = walkers.OfType<Robot>().OrderBy(w => (w.transform.position - transform.position).magnitude).FirstOrDefault();
 		};
-		return imParam;
+		return walker;
 	}
 
 	protected void executeOnWalker(System.Action<Walker> action, object parameter) {

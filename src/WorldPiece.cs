@@ -50,9 +50,9 @@ public class WorldPiece : MonoBehaviour, IMonoBehaviour, IWalkEventsReceiver, IC
             WorldPiece childWP = child.ComponentOfType<WorldPiece>();
             if (childWP != null)
             {
-                Movable m = childWP as Movable;
+                Movable movable = childWP as Movable;
                 // A Movable that lists this piece among its subscribers is not re-parented here.
-                if (m == null || !m.subscribers.Contains(this))
+                if (movable == null || !movable.subscribers.Contains(this))
                 {
                     childWP.SetWalkEventParent(this);
                 }

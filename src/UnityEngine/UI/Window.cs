@@ -22,8 +22,7 @@ namespace UnityEngine.UI {
         public void SetActiveRecursiveUp() {
             // In release builds a debugOnly window is disabled for good, because enableWindow
             // stays false from then on.
-            bool shouldColdOpen = ScriptableObjectSingleton<ProjectSettings>.Instance.Release && debugOnly;
-            if (shouldColdOpen) {
+            if (ScriptableObjectSingleton<ProjectSettings>.Instance.Release && debugOnly) {
                 enableWindow = false;
             }
             if (enableWindow) SetActiveRecursiveUpToWindowManager(transform);

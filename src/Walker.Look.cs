@@ -1,6 +1,5 @@
 using UnityEngine;
 
-// The part of Walker that Walker.cs calls and does not hold.
 public abstract partial class Walker
 {
     /// <summary>
@@ -15,11 +14,5 @@ public abstract partial class Walker
         if (dir.sqrMagnitude < 1e-6f)
             dir = -otherBoundary.Normal;
         StartLookToCor(Math3d.WorldRotationToLocal(Quaternion.LookRotation(dir, up), transform.parent));
-    }
-
-    /// <summary>MoveTo for a commander given as object (PushCommand).</summary>
-    public bool MoveTo(NavPoint newDestination, bool idleOnFinish, object commander)
-    {
-        return MoveTo(newDestination, idleOnFinish, commander as Object);
     }
 }
